@@ -1706,10 +1706,9 @@ public class MyGameManager : MonoBehaviour
 
 						//wolrd2
 					case "23":
-						// W2 towers and the W2 boss are placed at the raw grid coordinates (x, y),
-						// without m_TiLe or the space offsets.
+						// W2 towers and the W2 boss are placed like every other tile object.
 						GameObject enemy23 = Instantiate(enemy7);
-						enemy23.transform.position = new Vector3(x, y, 0);
+						enemy23.transform.position = new Vector3(x * m_TiLe + spacex * m_TiLe, y * m_TiLe + space * m_TiLe, 0);
 						enemy23.SetActive(true);
 
                         enemy23.GetComponent<TowerW2Controller>().CurrentX = x;
@@ -1726,7 +1725,7 @@ public class MyGameManager : MonoBehaviour
 					case "24":
 
 						GameObject enemy24 = Instantiate(enemy8);
-						enemy24.transform.position = new Vector3(x, y, 0);
+						enemy24.transform.position = new Vector3(x * m_TiLe + spacex * m_TiLe, y * m_TiLe + space * m_TiLe, 0);
 						enemy24.SetActive(true);
 
 						enemy24.GetComponent<BossW2Controller>().CurrentX = x;
@@ -2374,9 +2373,9 @@ public class MyGameManager : MonoBehaviour
 
     /// <summary>
     /// Undo. grid is rebuilt from gridSave, the tracked objects are destroyed, and objects are
-    /// spawned again from the restored flags. Respawned objects sit at the raw (x, y) with
-    /// sortingOrder -1000 - (x + 1) * (y + 1); for example, (2,1) gives -1006. listHomeHide,
-    /// listCannon, listC15, listNapCong and listCorner are left as they are.
+    /// spawned again from the restored flags, each at its cell's place on this map, with
+    /// sortingOrder -1000 - (x + 1) * (y + 1); for example, (2,1) gives -1006. listNapCong and
+    /// listCorner are left as they are.
     /// </summary>
     public void LoadGrid()
     {
@@ -2401,6 +2400,8 @@ public class MyGameManager : MonoBehaviour
                     enemyType = gridSave[x, y].enemyType,
                     enemyIndex = gridSave[x, y].enemyIndex,
                     IsC0 = gridSave[x, y].IsC0,
+                    IsC1 = gridSave[x, y].IsC1,
+                    IsC15 = gridSave[x, y].IsC15,
                     ISW2Tower = gridSave[x, y].ISW2Tower,
                     IsW2Boss = gridSave[x, y].IsW2Boss,
                     IsCoin = gridSave[x, y].IsCoin,
@@ -2505,6 +2506,41 @@ public class MyGameManager : MonoBehaviour
         }
         listK2.Clear();
 
+        for (int i = 0; i < listHomeHide.Count; i++)
+        {
+            GameObject go = listHomeHide[i];
+            Destroy(go);
+        }
+        listHomeHide.Clear();
+
+        for (int i = 0; i < listCannon.Count; i++)
+        {
+            GameObject go = listCannon[i];
+            Destroy(go);
+        }
+        listCannon.Clear();
+
+        for (int i = 0; i < listC15.Count; i++)
+        {
+            GameObject go = listC15[i];
+            Destroy(go);
+        }
+        listC15.Clear();
+
+        for (int i = 0; i < listBlock.Count; i++)
+        {
+            GameObject go = listBlock[i];
+            Destroy(go);
+        }
+        listBlock.Clear();
+
+        for (int i = 0; i < listBlock2.Count; i++)
+        {
+            GameObject go = listBlock2[i];
+            Destroy(go);
+        }
+        listBlock2.Clear();
+
 
         for (int x = 0; x < gridWidth; x++)
         {
@@ -2512,6 +2548,7 @@ public class MyGameManager : MonoBehaviour
             {
                 int newX = x;
                 int newY = y;
+                Vector3 pos = new Vector3(x * m_TiLe + spacex * m_TiLe, y * m_TiLe + space * m_TiLe, 0);
 
                 if (grid[x, y].IsEnemy)
                 {
@@ -2586,6 +2623,16 @@ public class MyGameManager : MonoBehaviour
 						listEnemy.Add(enemy14);
 
                     }
+                    if (grid[x, y].enemyType == 15 || grid[x, y].enemyType == 16)
+                    {
+                        GameObject enemy1516 = Instantiate(grid[x, y].enemyType == 15 ? enemy5 : enemy6);
+                        enemy1516.SetActive(true);
+
+                        enemy1516.GetComponent<EnemyAStar>().StartX = newX;
+                        enemy1516.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy1516.GetComponent<EnemyAStar>().enemyType = grid[x, y].enemyType;
+                        listEnemy.Add(enemy1516);
+                    }
                     if (grid[x, y].enemyType == 23)
                     {
                     }
@@ -2596,15 +2643,17 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsE1)
                 {
-                    GameObject e = (GameObject)Instantiate(m_E1Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject e = (GameObject)Instantiate(m_E1Prefab, pos, Quaternion.identity);
                     e.SetActive(true);
-                    listEntity.Add(e);
+                    e.GetComponent<E1Controller>().CurrentX = newX;
+                    e.GetComponent<E1Controller>().CurrentY = newY;
+                    listHomeHide.Add(e);
 
                     ((SpriteRenderer)e.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsE2)
                 {
-                    GameObject e2 = (GameObject)Instantiate(m_E2Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject e2 = (GameObject)Instantiate(m_E2Prefab, pos, Quaternion.identity);
                     e2.SetActive(true);
                     listSupport.Add(e2);
 
@@ -2615,23 +2664,27 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsE3)
                 {
-                    GameObject e3 = (GameObject)Instantiate(m_E3Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject e3 = (GameObject)Instantiate(m_E3Prefab, pos, Quaternion.identity);
                     e3.SetActive(true);
-                    listEntity.Add(e3);
+                    e3.GetComponent<E3Controller>().CurrentX = newX;
+                    e3.GetComponent<E3Controller>().CurrentY = newY;
+                    listCannon.Add(e3);
 
                     ((SpriteRenderer)e3.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsE4)
                 {
-                    GameObject e4 = (GameObject)Instantiate(m_E4Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject e4 = (GameObject)Instantiate(m_E4Prefab, pos, Quaternion.identity);
                     e4.SetActive(true);
+                    e4.GetComponent<DoorController>().CurrentX = newX;
+                    e4.GetComponent<DoorController>().CurrentY = newY;
                     listEntity.Add(e4);
 
                     ((SpriteRenderer)e4.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsP1)
                 {
-                    GameObject p1 = (GameObject)Instantiate(m_P1Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject p1 = (GameObject)Instantiate(m_P1Prefab, pos, Quaternion.identity);
                     p1.SetActive(true);
                     listItem.Add(p1);
 
@@ -2639,7 +2692,7 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsBlock2)
                 {
-                    GameObject b2 = (GameObject)Instantiate(m_Block2Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject b2 = (GameObject)Instantiate(m_Block2Prefab, pos, Quaternion.identity);
                     b2.SetActive(true);
                     listBlock2.Add(b2);
 
@@ -2649,7 +2702,7 @@ public class MyGameManager : MonoBehaviour
                 // other marker on the cell. A b1 cell has only IsWall set.
                 if (grid[x, y].IsWall && !grid[x, y].IsEnemy && !grid[x, y].IsE1 && !grid[x, y].IsE2 && !grid[x, y].IsE3 && !grid[x, y].IsE4 && !grid[x, y].IsP1 && !grid[x, y].IsBlock2 && !grid[x, y].IsC1 && !grid[x, y].IsC0 && !grid[x, y].ISW2Tower && !grid[x, y].IsW2Boss && !grid[x, y].IsCoin && !grid[x, y].IsK1 && !grid[x, y].IsK2)
                 {
-                    GameObject b = (GameObject)Instantiate(m_BlockPrefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject b = (GameObject)Instantiate(m_BlockPrefab, pos, Quaternion.identity);
                     b.SetActive(true);
                     listBlock.Add(b);
 
@@ -2657,7 +2710,7 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsC1)
                 {
-                    GameObject c1 = (GameObject)Instantiate(m_CXPrefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject c1 = (GameObject)Instantiate(m_CXPrefab, pos, Quaternion.identity);
                     c1.GetComponent<CXController>().id = 1;
                     c1.GetComponent<CXController>().CurrentX = newX;
                     c1.GetComponent<CXController>().CurrentY = newY;
@@ -2667,7 +2720,7 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsC0)
                 {
-                    GameObject c0 = (GameObject)Instantiate(m_CXPrefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject c0 = (GameObject)Instantiate(m_CXPrefab, pos, Quaternion.identity);
                     c0.GetComponent<CXController>().id = 0;
                     c0.GetComponent<CXController>().CurrentX = newX;
                     c0.GetComponent<CXController>().CurrentY = newY;
@@ -2679,7 +2732,7 @@ public class MyGameManager : MonoBehaviour
                 if (grid[x, y].ISW2Tower)
                 {
                     GameObject enemy23 = Instantiate(enemy7);
-                    enemy23.transform.position = new Vector3(newX, newY, 0);
+                    enemy23.transform.position = pos;
                     enemy23.SetActive(true);
 
                     enemy23.GetComponent<TowerW2Controller>().CurrentX = newX;
@@ -2689,16 +2742,26 @@ public class MyGameManager : MonoBehaviour
                 if (grid[x, y].IsW2Boss)
                 {
                     GameObject enemy24 = Instantiate(enemy8);
-                    enemy24.transform.position = new Vector3(newX, newY, 0);
+                    enemy24.transform.position = pos;
                     enemy24.SetActive(true);
 
                     enemy24.GetComponent<BossW2Controller>().CurrentX = newX;
                     enemy24.GetComponent<BossW2Controller>().CurrentY = newY;
                     listW2Boss.Add(enemy24);
                 }
+                if (grid[x, y].IsC15)
+                {
+                    GameObject c15 = (GameObject)Instantiate(m_C15Prefab, pos, Quaternion.identity);
+                    c15.GetComponent<C15Controller>().id = 1;
+                    c15.GetComponent<C15Controller>().CurrentX = newX;
+                    c15.GetComponent<C15Controller>().CurrentY = newY;
+                    listC15.Add(c15);
+                }
                 if (grid[x, y].IsCoin)
                 {
-                    GameObject t0 = (GameObject)Instantiate(m_T0Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject t0 = (GameObject)Instantiate(m_T0Prefab, pos, Quaternion.identity);
+                    t0.GetComponent<CoinController>().CurrentX = newX;
+                    t0.GetComponent<CoinController>().CurrentY = newY;
 
                     grid[newX, newY].IsCoin = true;
                     listCoin.Add(t0);
@@ -2707,8 +2770,10 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsK1)
                 {
-                    GameObject k1 = (GameObject)Instantiate(m_K1Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject k1 = (GameObject)Instantiate(m_K1Prefab, pos, Quaternion.identity);
                     k1.name = "k1";
+                    k1.GetComponent<K1Controller>().CurrentX = newX;
+                    k1.GetComponent<K1Controller>().CurrentY = newY;
                     grid[newX, newY].IsK1 = true;
                     listK1.Add(k1);
 
@@ -2716,8 +2781,10 @@ public class MyGameManager : MonoBehaviour
                 }
                 if (grid[x, y].IsK2)
                 {
-                    GameObject k2 = (GameObject)Instantiate(m_K2Prefab, new Vector3(newX, newY, 0), Quaternion.identity);
+                    GameObject k2 = (GameObject)Instantiate(m_K2Prefab, pos, Quaternion.identity);
                     k2.name = "k2";
+                    k2.GetComponent<K2Controller>().CurrentX = newX;
+                    k2.GetComponent<K2Controller>().CurrentY = newY;
                     grid[newX, newY].IsK2 = true;
                     listK2.Add(k2);
 
@@ -2778,6 +2845,7 @@ public class MyGameManager : MonoBehaviour
                     IsCoin = grid[x, y].IsCoin,
                     IsK1 = grid[x, y].IsK1,
                     IsK2 = grid[x, y].IsK2,
+                    IsC15 = grid[x, y].IsC15,
                 };
             }
         }

@@ -208,10 +208,9 @@ public class PlayerController : MonoBehaviour
                 {
                     countDownFireBall = maxCountDownFireBall;
                     Debug.Log("FireBall " + hit.collider.transform.position.x + "-" + hit.collider.transform.position.y);
-                    // Casting to int truncates toward zero, so x 2.9 becomes column 2. Dividing by
-                    // 1 leaves the value unchanged.
-                    int ii = (int)hit.collider.transform.position.x / 1;
-                    int jj = (int)hit.collider.transform.position.y / 1;
+                    // The world position in tiles, less the map's offset, is the grid cell.
+                    int ii = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
+                    int jj = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
                     if (Game.GetComponent<MyGameManager>().grid[ii, jj].IsEnemy)
                     {
                         Debug.Log("FireBall Enemy");
@@ -252,8 +251,8 @@ public class PlayerController : MonoBehaviour
                 {
                     countDownFreeze = maxCountDownFreeze;
                     Debug.Log("Freeze " + hit.collider.transform.position.x + "-" + hit.collider.transform.position.y);
-                    int ii = (int)hit.collider.transform.position.x;
-                    int jj = (int)hit.collider.transform.position.y;
+                    int ii = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
+                    int jj = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
                     if (Game.GetComponent<MyGameManager>().grid[ii, jj].IsEnemy)
                     {
                         Debug.Log("FireBall Enemy");
@@ -793,6 +792,8 @@ public class PlayerController : MonoBehaviour
         isRemoveAll = false;
         timeWaitRemove = 1f;
         m_White.SetActive(false);
+        m_Lose.SetActive(false);
+        guiController.GetComponent<GUIController>().ShowInGameLayer();
     }
 
     private void Update()
@@ -820,6 +821,7 @@ public class PlayerController : MonoBehaviour
         }
 
         HandleTouchHead();
+        HandleSkill();
 
         bool supportNeedWait = false;
 
@@ -921,14 +923,14 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns to the start of the latest step. The world position is the saved grid coordinate
-    /// with y raised by 0.5. numMove never goes below 0.
+    /// Returns to the start of the latest step, placed on the map as every step places the player.
+    /// numMove never goes below 0.
     /// </summary>
     public void PlayerUndo()
     {
         if (numMove > 0)
         {
-            Vector3 temp = new Vector3(playerSavePoint.x, playerSavePoint.y + 0.5f, playerSavePoint.z);
+            Vector3 temp = new Vector3((playerSavePoint.x + Game.GetComponent<MyGameManager>().spacex) * Game.GetComponent<MyGameManager>().m_TiLe, (playerSavePoint.y + Game.GetComponent<MyGameManager>().space) * Game.GetComponent<MyGameManager>().m_TiLe, playerSavePoint.z);
             transform.position = temp;
             CurrentX = (int)playerSavePoint.x;
             CurrentY = (int)playerSavePoint.y;
@@ -1033,6 +1035,7 @@ public class PlayerController : MonoBehaviour
                     if (!Game.GetComponent<MyGameManager>().grid[CurrentX, CurrentY + 1].IsBlock2)
                     {
                         listMove.Add(new Vector3(CurrentX, CurrentY + 1, 0));
+                        listMoveForSupport.Add(new Vector3(0, 1, 0));
                         CurrentY += 1;
 
                         Game.GetComponent<MyGameManager>().SaveGrid();
@@ -1106,6 +1109,7 @@ public class PlayerController : MonoBehaviour
                     if (!Game.GetComponent<MyGameManager>().grid[CurrentX, CurrentY - 1].IsBlock2)
                     {
                         listMove.Add(new Vector3(CurrentX, CurrentY - 1, 0));
+                        listMoveForSupport.Add(new Vector3(0, -1, 0));
                         CurrentY -= 1;
 
                         Game.GetComponent<MyGameManager>().SaveGrid();
@@ -1176,6 +1180,7 @@ public class PlayerController : MonoBehaviour
                     if (!Game.GetComponent<MyGameManager>().grid[CurrentX - 1, CurrentY].IsBlock2)
                     {
                         listMove.Add(new Vector3(CurrentX - 1, CurrentY, 0));
+                        listMoveForSupport.Add(new Vector3(-1, 0, 0));
                         CurrentX -= 1;
 
                         Game.GetComponent<MyGameManager>().SaveGrid();
@@ -1246,6 +1251,7 @@ public class PlayerController : MonoBehaviour
                     if (!Game.GetComponent<MyGameManager>().grid[CurrentX + 1, CurrentY].IsBlock2)
                     {
                         listMove.Add(new Vector3(CurrentX + 1, CurrentY, 0));
+                        listMoveForSupport.Add(new Vector3(1, 0, 0));
                         CurrentX += 1;
 
                         Game.GetComponent<MyGameManager>().SaveGrid();
@@ -1330,7 +1336,7 @@ public class PlayerController : MonoBehaviour
 						// if it is the turn's start tile after exactly one step. Then the last
 						// path and support entries are dropped instead of added. CurrentX, numMove
 						// and the cooldowns still change as they do for a forward step.
-						if (temp == new Vector3(OldCurrentX, OldCurrentY, 0) && numEarnTouch == 1)
+						if (numEarnTouch == 1 && temp == listMove[0] - listMoveForSupport[0])
 						{
 							isRemove = true;
 						}
@@ -1410,7 +1416,7 @@ public class PlayerController : MonoBehaviour
 							}
 						}
 
-						if (temp == new Vector3(OldCurrentX, OldCurrentY, 0) && numEarnTouch == 1)
+						if (numEarnTouch == 1 && temp == listMove[0] - listMoveForSupport[0])
 						{
 							isRemove = true;
 						}
@@ -1487,7 +1493,7 @@ public class PlayerController : MonoBehaviour
 							}
 						}
 
-						if (temp == new Vector3(OldCurrentX, OldCurrentY, 0) && numEarnTouch == 1)
+						if (numEarnTouch == 1 && temp == listMove[0] - listMoveForSupport[0])
 						{
 							isRemove = true;
 						}
@@ -1564,7 +1570,7 @@ public class PlayerController : MonoBehaviour
 							}
 						}
 
-						if (temp == new Vector3(OldCurrentX, OldCurrentY, 0) && numEarnTouch == 1)
+						if (numEarnTouch == 1 && temp == listMove[0] - listMoveForSupport[0])
 						{
 							isRemove = true;
 						}
@@ -1625,9 +1631,13 @@ public class PlayerController : MonoBehaviour
 
     public IEnumerator move()
     {
-        if (listMove.Count <= 0){
-            yield return 0;
+        // Each step walks to the path's last entry. A step back onto the turn's start tile has
+        // emptied the path, so that step walks back to the start.
+        bool isBackToStart = listMove.Count <= 0;
+        if (isBackToStart){
+            listMove.Add(new Vector3(CurrentX, CurrentY, 0));
         }
+        numMoving = listMove.Count - 1;
 
         // Check E1 close remove
         if (isHaveE1NextTurn)
@@ -1723,7 +1733,7 @@ public class PlayerController : MonoBehaviour
             isC15 = true;
         }
 
-        if (isEnemy || isC1 || isC0 || isE4 || isC15)
+        if (isEnemy || isC1 || isC0 || isW2Tower || isE4 || isC15)
         {
             if (listMove[numMoving].x > OldCurrentX)
             {
@@ -1884,8 +1894,8 @@ public class PlayerController : MonoBehaviour
         OldCurrentY = (int)listMove[numMoving].y;
 
         numMoving += 1;
-        // A turn ends after exactly maxMove steps. Until then each step starts a fresh move() for
-        // the next entry, so listMove must hold an entry for every index up to maxMove - 1.
+        // A turn ends when the path holds maxMove steps. Until then input is taken again, and each
+        // further step starts a fresh move().
         if (numMoving == maxMove)
         {
             // Each support receives the turn's unit directions, and then the list is cleared for
@@ -2009,7 +2019,10 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            StartCoroutine(move());
+            // The next step comes from the next drag or button press.
+            isMoving = false;
+            if (isBackToStart)
+                listMove.Clear();
         }
         yield return 0;
     }
@@ -2369,11 +2382,10 @@ public class PlayerController : MonoBehaviour
             GameObject p = null;
             foreach (GameObject o in Game.GetComponent<MyGameManager>().listItem)
             {
-                // Items are matched by world x and y equal to the grid indices, so only an item
-                // placed at exactly those world coordinates is found.
-                if (o.transform.position.x == x)
+                // Items are matched by the world position LoadMap gave them on this map.
+                if (o.transform.position.x == (x + Game.GetComponent<MyGameManager>().spacex) * Game.GetComponent<MyGameManager>().m_TiLe)
                 {
-                    if (o.transform.position.y == y)
+                    if (o.transform.position.y == (y + Game.GetComponent<MyGameManager>().space) * Game.GetComponent<MyGameManager>().m_TiLe)
                     {
                         p = o;
                     }

@@ -131,7 +131,7 @@ public class SupportController : MonoBehaviour
 								// still lands exactly on the target.
 								while (t < 1f) {
 										t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
-										transform.position = Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t);
+										transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
 										yield return null;
 								}
 						} else {
@@ -160,7 +160,7 @@ public class SupportController : MonoBehaviour
 								}
 								while (t < 1f) {
 										t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
-										transform.position = Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x - rX, listMove[numMoving].y), t);
+										transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x - rX, listMove[numMoving].y), t));
 										yield return null;
 								}
 						
@@ -179,7 +179,7 @@ public class SupportController : MonoBehaviour
 										// For a one-cell vertical step this start equals the end
 										// of the approach. From (2,2) to (2,3) facing +x, both are
 										// (1.5,3).
-										transform.position = Vector2.Lerp(new Vector3(OldCurrentX - rX, OldCurrentY + rY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t);
+										transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX - rX, OldCurrentY + rY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
 										yield return null;
 								}
 								// Sorting order drops to 1000, not to each renderer's earlier
@@ -194,7 +194,7 @@ public class SupportController : MonoBehaviour
 						
 						while (t < 1f) {
 								t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
-								transform.position = Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t);		
+								transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
 								yield
 						return null;
 						}
@@ -306,6 +306,15 @@ public class SupportController : MonoBehaviour
 				return 0;
 		}
 		
+		/// <summary>
+		/// A cell's place on the current map, as LoadMap places every tile object.
+		/// </summary>
+		Vector3 OnMap(Vector3 cell)
+		{
+				MyGameManager game = Game.GetComponent<MyGameManager>();
+				return new Vector3((cell.x + game.spacex) * game.m_TiLe, (cell.y + game.space) * game.m_TiLe, 0);
+		}
+
 		/// <summary>
 		/// Resolves every occupant on (x,y): enemy, tower, IsC1 and IsC0 objects, each found by
 		/// grid position in its manager list.
