@@ -238,7 +238,6 @@ public class GameScene
 
         // The canvas.
         gui.Player = playerObject;
-        gui.Game = gameObject;
         gui.m_HomePanel = Make("Home", canvas.transform, true, true);
         gui.m_ProgressionPanel = Make("LevelMap", canvas.transform, false, true);
         gui.m_InGameLayer = Make("InGame", canvas.transform);

@@ -49,17 +49,18 @@ public class EnemyAStar : MonoBehaviour
         Player = GameObject.Find("Player");
         currentGridPosition = new Vector2Int(StartX, StartY);
         transform.position = CellPosition(currentGridPosition);
+        Game.GetComponent<MyGameManager>().addWallEnemyIndex(StartX, StartY, m_Index);
     }
 
     void Update()
     {
-        if (isWalking)
+        // One taken off the board (it waits for Destroy at the frame's end) no longer acts.
+        if (isWalking || !Game.GetComponent<MyGameManager>().listEnemy.Contains(gameObject))
             return;
         if (!isDying)
         {
             List<Vector2Int> path = FindPath();
             numMoveToPlayer = path == null ? int.MaxValue : path.Count;
-            Game.GetComponent<MyGameManager>().addWallEnemyIndex(currentGridPosition.x, currentGridPosition.y, m_Index);
         }
         if (isNeedMove)
         {

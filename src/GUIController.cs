@@ -11,7 +11,6 @@ public class GUIController : MonoBehaviour
     public GameObject textInGame;
     public GameObject textInGameContent;
     public GameObject Player;
-    public GameObject Game;
     public GameObject m_HomePanel;
     public GameObject m_ProgressionPanel;
     public GameObject m_InGameLayer;

@@ -277,6 +277,8 @@ public class MyGameManager : MonoBehaviour
         m_BeatThemAll.SetActive(false);
         m_BeatThemAll.SetActive(true);
 
+        // Off the board: no win check runs until a game starts again (StopAI).
+        Player.GetComponent<PlayerController>().gameStarted = false;
         Player.GetComponent<PlayerController>().ShowPlayer();
 
     }
@@ -303,6 +305,8 @@ public class MyGameManager : MonoBehaviour
         m_BeatThemAll.SetActive(false);
         m_BeatThemAll.SetActive(true);
 
+        // Off the board: no win check runs until a game starts again (StopAI).
+        Player.GetComponent<PlayerController>().gameStarted = false;
         Player.GetComponent<PlayerController>().ShowPlayer();
 
     }
@@ -2076,6 +2080,9 @@ public class MyGameManager : MonoBehaviour
 
         }
         
+
+        // The first snapshot for Undo: the board as it was loaded.
+        SaveGrid();
 
         // This is set last so that every branch above sees whether the load was the first one.
         if (!firstTimeLoad)

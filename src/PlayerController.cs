@@ -632,6 +632,13 @@ public class PlayerController : MonoBehaviour
 						doingState = false;
                         isRemoveAll = false;
                         numMove = 0;
+                        // A turn, or a held drag, cut short by the win does not go on into the
+                        // next level.
+                        listMove.Clear();
+                        listMoveForSupport.Clear();
+                        numEarnTouch = 0;
+                        isTouching = false;
+                        isTouchingButton = false;
                         aiState = 0;
 
                         Game.GetComponent<MyGameManager>().numCoin = 0;
@@ -727,6 +734,8 @@ public class PlayerController : MonoBehaviour
     {
         isHaveE1NextTurn = false;
         listMove.Clear();
+        listMoveForSupport.Clear();
+        numEarnTouch = 0;
         isTouching = false;
         isTouchingButton = false;
         typeTouching = 0;

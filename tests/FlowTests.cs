@@ -30,6 +30,15 @@ public class FlowTests
     }
 
     [Fact]
+    public void ATurnCutShortByAWinDoesNotGoOnIntoTheNextLevel()
+    {
+        TestGame g = new TestGame().Run("play 4", "swipe uuu", "wait 5", "next", "wait 10", "left");
+        Assert.Equal(1, g.Player.numMove);
+        g.ShowsAt("PlayerContent", 2, 12);
+        g.ShowsAt("enemy4", 4, 15);
+    }
+
+    [Fact]
     public void RestartAfterALosePlaysAgainFromAFreshBoard()
     {
         TestGame g = new TestGame().Run("play 1", "swipe uul", "wait 2", "restart 1");
@@ -47,6 +56,8 @@ public class FlowTests
         TestGame g = new TestGame().Run("play 1", "home");
         Assert.Empty(g.Manager.listEnemy);
         Assert.DoesNotContain("  b1 ", g.Screen());
+        Assert.DoesNotContain("show: Win", g.Log);
+        Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("KEY_CUR_MAP"));
         g = new TestGame().Run("play 9", "home2");
         Assert.DoesNotContain("  t0 ", g.Screen());
         Assert.Equal(g.Manager.m_Camera.GetComponent<CameraController>().startPos, g.Manager.m_Camera.transform.position);

@@ -56,6 +56,10 @@ public class SkillTests
         g.Run("undo");
         Assert.Equal(2, g.Player.numMove);
 
+        g = new TestGame().Run("play 1", "undo", "swipe rru");
+        g.ShowsAt("enemy", 4, 2);
+        g.NoException();
+
         g = new TestGame().Run("play 2", "up", "undo", "swipe uuu", "wait 2");
         Assert.Contains("  Win ", g.Screen());
 

@@ -29,7 +29,7 @@ public class TurnTests
         TestGame g = new TestGame().Run("play 7", "right", "down", "left", "left");
         g.ShowsAt("PlayerContent", 2, 0);
         Assert.Equal(1, g.Player.numMove);
-        g.Run("play 1", "left").Run("up");
+        g = new TestGame().Run("play 1", "left", "up");
         g.ShowsAt("PlayerContent", 3, 1);
     }
 
