@@ -2756,6 +2756,7 @@ public class MyGameManager : MonoBehaviour
                     enemy24.GetComponent<BossW2Controller>().CurrentY = newY;
                     listW2Boss.Add(enemy24);
                 }
+                // The snapshot keeps only IsC15, so a c152 comes back as a c151.
                 if (grid[x, y].IsC15)
                 {
                     GameObject c15 = (GameObject)Instantiate(m_C15Prefab, pos, Quaternion.identity);

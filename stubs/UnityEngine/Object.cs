@@ -59,7 +59,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
