@@ -39,6 +39,15 @@ public class GameScene
 
     static GameObject Prefab(GameObject go) => Engine.MakeAsset(go);
 
+    // A prefab with a blank sprite, an Animator where it plays animations, and its script.
+    static GameObject Prefab<T>(string name, bool animated = false, System.Action<T> setup = null) where T : Component, new()
+    {
+        GameObject go = animated ? Animated(name) : Make(name, null, true, true);
+        T script = go.AddComponent<T>();
+        setup?.Invoke(script);
+        return Prefab(go);
+    }
+
     static GameObject Enemy(string name, int rangeFind)
     {
         GameObject go = Animated(name);
@@ -121,40 +130,22 @@ public class GameScene
         game.m_Block2Prefab = Prefab(Make("b2", null, true, true));
         game.m_TilePrefab = Prefab(Make("tile", null, true, true));
         game.m_P1Prefab = Prefab(Make("p1", null, true, true));
-        GameObject e1 = Animated("e1");
-        e1.AddComponent<E1Controller>().maxNum = 1;
-        game.m_E1Prefab = Prefab(e1);
+        game.m_E1Prefab = Prefab<E1Controller>("e1", true, house => house.maxNum = 1);
         GameObject e2 = Make("e2", null, true, true);
         SupportController support = e2.AddComponent<SupportController>();
         support.animObject = Animated("e2Body", e2.transform);
         support.effectPrefab = Prefab(Make("fx_support"));
         support.moveSpeed = 4;
         game.m_E2Prefab = Prefab(e2);
-        GameObject e3 = Animated("e3");
-        e3.AddComponent<E3Controller>();
-        game.m_E3Prefab = Prefab(e3);
-        GameObject e4 = Animated("e4");
-        e4.AddComponent<DoorController>().maxNum = 2;
-        game.m_E4Prefab = Prefab(e4);
-        GameObject cx = Make("cx", null, true, true);
-        cx.AddComponent<CXController>();
-        game.m_CXPrefab = Prefab(cx);
-        GameObject k1 = Make("k1", null, true, true);
-        k1.AddComponent<K1Controller>();
-        game.m_K1Prefab = Prefab(k1);
-        GameObject k2 = Make("k2", null, true, true);
-        k2.AddComponent<K2Controller>();
-        game.m_K2Prefab = Prefab(k2);
-        GameObject t0 = Make("t0", null, true, true);
-        t0.AddComponent<CoinController>();
-        game.m_T0Prefab = Prefab(t0);
+        game.m_E3Prefab = Prefab<E3Controller>("e3", true);
+        game.m_E4Prefab = Prefab<DoorController>("e4", true, box => box.maxNum = 2);
+        game.m_CXPrefab = Prefab<CXController>("cx");
+        game.m_K1Prefab = Prefab<K1Controller>("k1");
+        game.m_K2Prefab = Prefab<K2Controller>("k2");
+        game.m_T0Prefab = Prefab<CoinController>("t0");
         game.m_StartHeroPrefab = Prefab(Make("start", null, true, true));
-        GameObject c151 = Make("c151", null, true, true);
-        c151.AddComponent<C15Controller>().moveSpeed = 4;
-        game.m_C15Prefab = Prefab(c151);
-        GameObject c152 = Make("c152", null, true, true);
-        c152.AddComponent<C15Controller>().moveSpeed = 4;
-        game.m_C152Prefab = Prefab(c152);
+        game.m_C15Prefab = Prefab<C15Controller>("c151", false, runaway => runaway.moveSpeed = 4);
+        game.m_C152Prefab = Prefab<C15Controller>("c152", false, runaway => runaway.moveSpeed = 4);
         game.enemy = Enemy("enemy", 4);
         game.m_Enemy1Prefab = game.enemy;
         game.enemy2 = Enemy("enemy2", 4);
@@ -162,12 +153,8 @@ public class GameScene
         game.enemy4 = Enemy("enemy4", 3);
         game.enemy5 = Enemy("enemy5", 3);
         game.enemy6 = Enemy("enemy6", 2);
-        GameObject tower = Make("enemy7", null, true, true);
-        tower.AddComponent<TowerW2Controller>();
-        game.enemy7 = Prefab(tower);
-        GameObject boss = Make("enemy8", null, true, true);
-        boss.AddComponent<BossW2Controller>();
-        game.enemy8 = Prefab(boss);
+        game.enemy7 = Prefab<TowerW2Controller>("enemy7");
+        game.enemy8 = Prefab<BossW2Controller>("enemy8");
         game.m_Corner7 = Corner("Corner7", new Vector3(3, 7, 0), false);
         game.m_Corner5 = Corner("Corner5", new Vector3(3, 6, 0), false);
         game.m_Corner7Prefab = Corner("Corner7", new Vector3(3, 7, 0), true);

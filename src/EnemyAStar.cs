@@ -42,6 +42,9 @@ public class EnemyAStar : MonoBehaviour
     private bool isDying;
     private int countMove15;
     private bool genFirst = true;
+    // The four neighbours of a cell: right, left, up, down.
+    private static readonly int[] stepX = { 1, -1, 0, 0 };
+    private static readonly int[] stepY = { 0, 0, 1, -1 };
 
     void Start()
     {
@@ -88,8 +91,6 @@ public class EnemyAStar : MonoBehaviour
         Queue<Vector2Int> open = new Queue<Vector2Int>();
         cameFrom[currentGridPosition] = currentGridPosition;
         open.Enqueue(currentGridPosition);
-        int[] stepX = { 1, -1, 0, 0 };
-        int[] stepY = { 0, 0, 1, -1 };
         while (open.Count > 0)
         {
             Vector2Int cell = open.Dequeue();
@@ -188,8 +189,6 @@ public class EnemyAStar : MonoBehaviour
         if (countMove15 < game.maxCountMove15)
             return;
         countMove15 = 0;
-        int[] stepX = { 1, -1, 0, 0 };
-        int[] stepY = { 0, 0, 1, -1 };
         for (int i = 0; i < 4; i++)
         {
             int x = currentGridPosition.x + stepX[i];
