@@ -9,6 +9,7 @@ public class Commands
 {
     readonly GameScene scene;
     static readonly Vector3 ButtonPoint = new Vector3(60, 60, 0);
+    static readonly string[] Buttons = { "up", "down", "left", "right", "undo", "freeze", "fireball" };
 
     public Commands(GameScene scene)
     {
@@ -35,14 +36,21 @@ public class Commands
     {
         PlayerController player = scene.Player;
         MyGameManager game = scene.Manager;
+        GUIController gui = scene.Gui;
+        // A button takes a click only where it is shown and no panel covers it.
+        if (Buttons.Contains(words[0]) && (!gui.m_InGameLayer.activeInHierarchy || gui.m_HomePanel.activeInHierarchy || gui.m_ProgressionPanel.activeInHierarchy))
+        {
+            Engine.Print("unreachable: the " + words[0] + " button is not shown");
+            return false;
+        }
         switch (words[0])
         {
             case "play":
-                scene.Gui.LoadRetry();
+                gui.LoadRetry();
                 game.StartGame(int.Parse(words[1]));
                 break;
             case "swipe":
-                Swipe(words[1]);
+                Swipe(words[1], player);
                 break;
             case "up": Hold(player.PressUp); break;
             case "down": Hold(player.PressDown); break;
@@ -65,8 +73,14 @@ public class Commands
                 game.Restart(int.Parse(words[1]));
                 player.StopAI();
                 break;
-            case "home": game.GoHome(); break;
-            case "home2": game.GoHome2(); break;
+            case "home":
+                gui.m_HomePanel.SetActive(true);
+                game.GoHome();
+                break;
+            case "home2":
+                gui.m_HomePanel.SetActive(true);
+                game.GoHome2();
+                break;
             case "lang":
                 LocalizeManager.Instance.m_CurrentLanguage = words[1];
                 break;
@@ -103,19 +117,26 @@ public class Commands
         onClick();
     }
 
-    // A drag: the pointer goes down, moves 80 px a letter with 0.5 s between, and goes up.
-    static void Swipe(string directions)
+    // A drag: the pointer goes down and moves 80 px a letter with 0.5 s between. It goes up as
+    // soon as the last letter's step is taken (else when its 0.5 s are over), before the rest of
+    // them pass.
+    static void Swipe(string directions, PlayerController player)
     {
         Vector3 point = new Vector3(360, 640, 0);
         Input.Press(point);
         Engine.Frame();
-        foreach (char d in directions)
+        for (int i = 0; i < directions.Length; i++)
         {
+            char d = directions[i];
             point += d == 'r' ? new Vector3(80, 0, 0) : d == 'l' ? new Vector3(-80, 0, 0) : d == 'u' ? new Vector3(0, 80, 0) : new Vector3(0, -80, 0);
             Input.mousePosition = point;
-            Engine.Run(0.5f);
+            int moves = player.numMove, frames = 0;
+            for (; player.numMove == moves && frames * Time.deltaTime < 0.5f; frames++)
+                Engine.Frame();
+            if (i == directions.Length - 1)
+                Input.Release();
+            Engine.Run(0.5f - frames * Time.deltaTime);
         }
-        Input.Release();
         Engine.Frame();
     }
 

@@ -33,6 +33,7 @@ public class C15Controller : MonoBehaviour
                 Vector3 from = transform.position;
                 game.grid[CurrentX, CurrentY].IsC15 = false;
                 game.grid[nextX, nextY].IsC15 = true;
+                game.grid[nextX, nextY].c15Id = id;
                 CurrentX = nextX;
                 CurrentY = nextY;
                 StartCoroutine(Walk(from, new Vector3((nextX + game.spacex) * game.m_TiLe, (nextY + game.space) * game.m_TiLe, 0)));

@@ -43,7 +43,11 @@ public class GUIController : MonoBehaviour
     {
         m_InGameLayer.SetActive(false);
         m_ResultPanel.SetActive(true);
-        lblResult.text = Player.GetComponent<PlayerController>().lblNumMove.text;
+        PlayerController player = Player.GetComponent<PlayerController>();
+        MyGameManager game = player.Game.GetComponent<MyGameManager>();
+        // A win has already moved KEY_CUR_MAP on to the next level.
+        int level = PlayerPrefs.GetInt("KEY_CUR_MAP", 1) - (game.isWinning ? 1 : 0);
+        lblResult.text = player.numMove + "/" + game.listStarConfig[level - 1];
     }
 
     public void ShowAds()

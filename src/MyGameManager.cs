@@ -829,7 +829,8 @@ public class MyGameManager : MonoBehaviour
     void Update()
     {
 
-        if(isWinning)
+        // A dead player passes no win check: the lose goes on.
+        if(isWinning || Player.GetComponent<PlayerController>().isDead)
         {
             return;
         }
@@ -1630,6 +1631,7 @@ public class MyGameManager : MonoBehaviour
                         c151.GetComponent<C15Controller>().CurrentX = x;
                         c151.GetComponent<C15Controller>().CurrentY = y;
                         grid[x, y].IsC15 = true;
+                        grid[x, y].c15Id = 1;
                         listC15.Add(c151);
 
                         ((SpriteRenderer)c151.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
@@ -1641,6 +1643,7 @@ public class MyGameManager : MonoBehaviour
                         c152.GetComponent<C15Controller>().CurrentX = x;
                         c152.GetComponent<C15Controller>().CurrentY = y;
                         grid[x, y].IsC15 = true;
+                        grid[x, y].c15Id = 2;
                         listC15.Add(c152);
 
                         ((SpriteRenderer)c152.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
@@ -2409,6 +2412,7 @@ public class MyGameManager : MonoBehaviour
                     IsC0 = gridSave[x, y].IsC0,
                     IsC1 = gridSave[x, y].IsC1,
                     IsC15 = gridSave[x, y].IsC15,
+                    c15Id = gridSave[x, y].c15Id,
                     ISW2Tower = gridSave[x, y].ISW2Tower,
                     IsW2Boss = gridSave[x, y].IsW2Boss,
                     IsCoin = gridSave[x, y].IsCoin,
@@ -2756,11 +2760,10 @@ public class MyGameManager : MonoBehaviour
                     enemy24.GetComponent<BossW2Controller>().CurrentY = newY;
                     listW2Boss.Add(enemy24);
                 }
-                // The snapshot keeps only IsC15, so a c152 comes back as a c151.
                 if (grid[x, y].IsC15)
                 {
-                    GameObject c15 = (GameObject)Instantiate(m_C15Prefab, pos, Quaternion.identity);
-                    c15.GetComponent<C15Controller>().id = 1;
+                    GameObject c15 = (GameObject)Instantiate(grid[x, y].c15Id == 2 ? m_C152Prefab : m_C15Prefab, pos, Quaternion.identity);
+                    c15.GetComponent<C15Controller>().id = grid[x, y].c15Id;
                     c15.GetComponent<C15Controller>().CurrentX = newX;
                     c15.GetComponent<C15Controller>().CurrentY = newY;
                     listC15.Add(c15);
@@ -2801,6 +2804,12 @@ public class MyGameManager : MonoBehaviour
                 }
 
             }
+        }
+
+        // A k2 knows the k1 was taken when the snapshot has no k1 left.
+        foreach (GameObject k2 in listK2)
+        {
+            k2.GetComponent<K2Controller>().isEatK1 = listK1.Count == 0;
         }
 
         // Called last, once grid and the object lists match the snapshot again.
@@ -2854,6 +2863,7 @@ public class MyGameManager : MonoBehaviour
                     IsK1 = grid[x, y].IsK1,
                     IsK2 = grid[x, y].IsK2,
                     IsC15 = grid[x, y].IsC15,
+                    c15Id = grid[x, y].c15Id,
                 };
             }
         }

@@ -17,6 +17,10 @@ public class MyPathNode
     public bool IsC0;
     public bool IsC1;
     public bool IsC15;
+    /// <summary>
+    /// The runaway on an IsC15 cell: 1 a c151, 2 a c152.
+    /// </summary>
+    public int c15Id;
     public bool ISW2Tower;
     public bool IsW2Boss;
     public bool IsCoin;

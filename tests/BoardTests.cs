@@ -41,10 +41,12 @@ public class BoardTests
     }
 
     [Fact]
-    public void TheHouseHidesThePlayerAndBreaksOnTheNextStep()
+    public void TheHouseHidesThePlayerFromTheBoomAndBreaksOnTheNextStep()
     {
-        TestGame g = new TestGame().Run("play 6", "swipe rrr");
+        TestGame g = new TestGame().Run("play 6", "swipe rrr", "swipe lur", "wait 2");
         Assert.Contains("anim: PlayerContent hide", g.Log);
+        Assert.Contains("anim: enemy6(Clone) boom", g.Log);
+        Assert.DoesNotContain("  Lose ", g.Screen());
         g.ShowsAt("enemy6", 3, 3);
         g.Run("left");
         Assert.Contains("anim: e1(Clone) broken", g.Log);

@@ -11,7 +11,18 @@ public class EnemyTests
         Assert.Contains("ad: interstitial", g.Log);
         string screen = g.Screen();
         Assert.Contains("  Lose ", screen);
+        Assert.Contains("lblResult: \"3/3\"", screen);
         Assert.DoesNotContain("PlayerContent", screen);
+    }
+
+    [Fact]
+    public void WalkingIntoThe22KillsThePlayerAndTheLastOneWinsNothing()
+    {
+        TestGame g = new TestGame().Run("play 13", "up", "up", "up", "right", "right", "right", "up", "up", "up", "wait 2");
+        Assert.Empty(g.Manager.listEnemy);
+        string screen = g.Screen();
+        Assert.Contains("  Lose ", screen);
+        Assert.DoesNotContain("  Win ", screen);
     }
 
     [Fact]

@@ -8,7 +8,8 @@ public class FlowTests
         TestGame g = new TestGame().Run("play 1", "swipe uuu", "wait 2");
         string result = g.Screen();
         Assert.Contains("  Win ", result);
-        Assert.Contains("  Star1 ", result);
+        Assert.Contains("  Star3 ", result);
+        Assert.Contains("lblResult: \"3/3\"", result);
         g.Run("next", "wait 10");
         g.ShowsAt("PlayerContent", 3, 11);
         Assert.Contains("QuestText: \"Take every coin\"", g.Screen());
@@ -27,6 +28,13 @@ public class FlowTests
         g.Run("swipe uuu", "wait 5");
         Assert.Contains("  Win ", g.Screen());
         g.NoException();
+    }
+
+    [Fact]
+    public void TheResultCountsTheStepThatWins()
+    {
+        TestGame g = new TestGame().Run("play 10", "up", "up", "wait 2");
+        Assert.Contains("lblResult: \"2/3\"", g.Screen());
     }
 
     [Fact]
@@ -51,16 +59,24 @@ public class FlowTests
     }
 
     [Fact]
-    public void HomeClearsTheBoard()
+    public void HomeClearsTheBoardAndShowsTheHomePanelUntilTheNextPlay()
     {
         TestGame g = new TestGame().Run("play 1", "home");
         Assert.Empty(g.Manager.listEnemy);
-        Assert.DoesNotContain("  b1 ", g.Screen());
+        string screen = g.Screen();
+        Assert.DoesNotContain("  b1 ", screen);
+        Assert.Contains("  Home ", screen);
         Assert.DoesNotContain("show: Win", g.Log);
         Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("KEY_CUR_MAP"));
         g = new TestGame().Run("play 9", "home2");
-        Assert.DoesNotContain("  t0 ", g.Screen());
+        screen = g.Screen();
+        Assert.DoesNotContain("  t0 ", screen);
+        Assert.Contains("  Home ", screen);
         Assert.Equal(g.Manager.m_Camera.GetComponent<CameraController>().startPos, g.Manager.m_Camera.transform.position);
+        g.Run("play 3", "swipe rrr", "wait 5");
+        screen = g.Screen();
+        Assert.DoesNotContain("  Home ", screen);
+        Assert.Contains("  Win ", screen);
     }
 
     [Fact]

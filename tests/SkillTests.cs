@@ -67,6 +67,13 @@ public class SkillTests
         g.ShowsAt("k1", 2, 1);
         g.Run("swipe rrr", "wait 5");
         Assert.Contains("  Win ", g.Screen());
+        g = new TestGame().Run("play 3", "right", "right", "undo", "right", "right", "wait 5");
+        Assert.Contains("  Win ", g.Screen());
+
+        g = new TestGame().Run("play 4", "right", "right", "right", "up", "undo");
+        g.ShowsAt("c152", 3, 3);
+        g.Run("left", "left");
+        g.ShowsAt("c152", 3, 4);
 
         g = new TestGame().Run("play 5", "left", "undo");
         g.ShowsAt("cx", 2, 0);

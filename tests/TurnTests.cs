@@ -46,6 +46,18 @@ public class TurnTests
     }
 
     [Fact]
+    public void ButtonsThatAreNotShownTakeNoPress()
+    {
+        TestGame g = new TestGame().Run("play 1", "up", "up", "left", "up", "undo");
+        Assert.Equal(3, g.Player.numMove);
+        Assert.Contains("unreachable: the up button is not shown", g.Log);
+        Assert.Contains("unreachable: the undo button is not shown", g.Log);
+        g = new TestGame().Run("play 1", "home", "right");
+        Assert.Equal(0, g.Player.numMove);
+        Assert.Contains("unreachable: the right button is not shown", g.Log);
+    }
+
+    [Fact]
     public void TheAllyWalksTheTurnsDirectionsUpToABlock()
     {
         TestGame g = new TestGame().Run("play 7", "up", "up", "up");
