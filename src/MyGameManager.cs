@@ -347,7 +347,7 @@ public class MyGameManager : MonoBehaviour
     }
     public void removeWallEnemyIndex(int x, int y)
     {
-        grid[x, y].enemyType = 0;
+        grid[x, y].enemyIndex = 0;
     }
 
     public void addWall(int x, int y)
@@ -2800,7 +2800,6 @@ public class MyGameManager : MonoBehaviour
                     listK2.Add(k2);
 
                     ((SpriteRenderer)k2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
-                    addWall(newX, newY);
                 }
 
             }

@@ -479,10 +479,16 @@ public class SupportController : MonoBehaviour
 														}
 														// Unlike in move(), the skipped index is advanced
 														// before looking further. If it was the only step,
-														// nothing is started.
+														// the path ends there.
 														numMoving++;
 							                            if(numMoving != maxMove)
 															CheckMoveAgain();
+														else {
+															listMove.Clear();
+															SupportMoveComplete = true;
+															numMoving = 0;
+															animObject.GetComponent<Animator>().SetTrigger("stay");
+														}
 												} else {
 														listMove.Clear();
 														SupportMoveComplete = true;
@@ -502,6 +508,12 @@ public class SupportController : MonoBehaviour
 					            
 					            if(numMoving != maxMove)
 												CheckMoveAgain();
+											else {
+												listMove.Clear();
+												SupportMoveComplete = true;
+												numMoving = 0;
+												animObject.GetComponent<Animator>().SetTrigger("stay");
+											}
 										} else {
 												listMove.Clear();
 												SupportMoveComplete = true;
@@ -519,6 +531,12 @@ public class SupportController : MonoBehaviour
 										numMoving++;
 						            if(numMoving != maxMove)
 										CheckMoveAgain();
+									else {
+										listMove.Clear();
+										SupportMoveComplete = true;
+										numMoving = 0;
+										animObject.GetComponent<Animator>().SetTrigger("stay");
+									}
 								} else {
 										listMove.Clear();
 										SupportMoveComplete = true;
@@ -536,6 +554,12 @@ public class SupportController : MonoBehaviour
 								numMoving++;
 					            if(numMoving != maxMove)
 									CheckMoveAgain();
+								else {
+									listMove.Clear();
+									SupportMoveComplete = true;
+									numMoving = 0;
+									animObject.GetComponent<Animator>().SetTrigger("stay");
+								}
 						} else {
 								listMove.Clear();
 								SupportMoveComplete = true;

@@ -81,6 +81,8 @@ public class BoardTests
         g.Run("up", "up", "up", "right");
         g.ShowsAt("PlayerContent", 4, 6);
         Assert.Single(g.Manager.listCoin);
+        g = new TestGame().Run("play 8", "swipe uuu", "wait 2", "next", "wait 10", "up");
+        Assert.DoesNotContain("  p1 ", g.Screen());
     }
 
     [Fact]

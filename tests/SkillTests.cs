@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class SkillTests
@@ -65,6 +66,7 @@ public class SkillTests
 
         g = new TestGame().Run("play 3", "right", "undo");
         g.ShowsAt("k1", 2, 1);
+        Assert.False(g.Manager.grid[3, 0].IsWall);
         g.Run("swipe rrr", "wait 5");
         Assert.Contains("  Win ", g.Screen());
         g = new TestGame().Run("play 3", "right", "right", "undo", "right", "right", "wait 5");
@@ -74,6 +76,14 @@ public class SkillTests
         g.ShowsAt("c152", 3, 3);
         g.Run("left", "left");
         g.ShowsAt("c152", 3, 4);
+
+        g = new TestGame().Run("play 6", "left", "undo", "wait 2");
+        string screen = g.Screen();
+        Assert.DoesNotContain("  Win ", screen);
+        g.ShowsAt("enemy6", 3, 3);
+        Assert.Single(Regex.Matches(screen, "  e1 "));
+        g = new TestGame().Run("play 8", "left", "undo");
+        Assert.Equal(2, Regex.Matches(g.Screen(), "  e3 ").Count);
 
         g = new TestGame().Run("play 5", "left", "undo");
         g.ShowsAt("cx", 2, 0);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 public class TurnTests
@@ -63,5 +65,9 @@ public class TurnTests
         TestGame g = new TestGame().Run("play 7", "up", "up", "up");
         g.ShowsAt("e2", 1, 2);
         g.NoException();
+        g = new TestGame().Run("play 7");
+        SupportController ally = g.Manager.listSupport[0].GetComponent<SupportController>();
+        ally.EarnListMove(new List<Vector3> { new Vector3(0, -1, 0) });
+        Assert.True(ally.SupportMoveComplete);
     }
 }
