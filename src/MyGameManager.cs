@@ -1218,7 +1218,7 @@ public class MyGameManager : MonoBehaviour
                         listBlock.Add(b);
 
 
-                        ((SpriteRenderer)b.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        b.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
                     case "b2":
 
@@ -1226,7 +1226,7 @@ public class MyGameManager : MonoBehaviour
                         addWallBlock2(x, y);
                         listBlock2.Add(b2);
 
-                        ((SpriteRenderer)b2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        b2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
 
 					case "p1":
@@ -1236,7 +1236,7 @@ public class MyGameManager : MonoBehaviour
 						grid[x, y].IsP1 = true;
                         listItem.Add(e2);
 
-                        ((SpriteRenderer)e2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 						break;
 
 					case "e1":
@@ -1250,7 +1250,7 @@ public class MyGameManager : MonoBehaviour
                         listHomeHide.Add(e);
                         addWall(x, y);
 
-                        ((SpriteRenderer)e.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 						break;
                     case "e2":
 
@@ -1263,7 +1263,7 @@ public class MyGameManager : MonoBehaviour
                         e20.GetComponent<SupportController>().CurrentX = x;
                         e20.GetComponent<SupportController>().CurrentY = y;
 
-                        ((SpriteRenderer)e20.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e20.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
 
                     case "e3":
@@ -1274,7 +1274,7 @@ public class MyGameManager : MonoBehaviour
                         e3.GetComponent<E3Controller>().CurrentY = y;
                         listCannon.Add(e3);
 
-                        ((SpriteRenderer)e3.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e3.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
 
                     case "e41":
@@ -1286,7 +1286,7 @@ public class MyGameManager : MonoBehaviour
                         e41.GetComponent<DoorController>().CurrentY = y;
                         listEntity.Add(e41);
 
-                        ((SpriteRenderer)e41.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e41.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
                     case "e42":
 
@@ -1297,7 +1297,7 @@ public class MyGameManager : MonoBehaviour
                         e42.GetComponent<DoorController>().CurrentY = y;
                         listEntity.Add(e42);
 
-                        ((SpriteRenderer)e42.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e42.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
                     case "e43":
 
@@ -1308,7 +1308,7 @@ public class MyGameManager : MonoBehaviour
                         e43.GetComponent<DoorController>().CurrentY = y;
                         listEntity.Add(e43);
 
-                        ((SpriteRenderer)e43.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e43.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
                     case "e44":
 
@@ -1319,7 +1319,7 @@ public class MyGameManager : MonoBehaviour
                         e44.GetComponent<DoorController>().CurrentY = y;
                         listEntity.Add(e44);
 
-                        ((SpriteRenderer)e44.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        e44.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
                         break;
                     #region ENEMY MONSTER
 
@@ -1634,7 +1634,7 @@ public class MyGameManager : MonoBehaviour
                         grid[x, y].c15Id = 1;
                         listC15.Add(c151);
 
-                        ((SpriteRenderer)c151.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        c151.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
                         break;
                     case "c152":
@@ -1646,7 +1646,7 @@ public class MyGameManager : MonoBehaviour
                         grid[x, y].c15Id = 2;
                         listC15.Add(c152);
 
-                        ((SpriteRenderer)c152.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        c152.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
                         break;
 
@@ -1756,7 +1756,7 @@ public class MyGameManager : MonoBehaviour
                         grid[x, y].IsC1 = true;
                         listCot.Add(c1);
 
-                        ((SpriteRenderer)c1.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        c1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
 
 
@@ -1772,7 +1772,7 @@ public class MyGameManager : MonoBehaviour
                         // listCot, which no win check reads.
                         listCotBoss.Add(c0);
 
-                        ((SpriteRenderer)c0.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        c0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
 
 
@@ -1790,7 +1790,7 @@ public class MyGameManager : MonoBehaviour
 
                         grid[x, y].IsK1 = true;
                         listK1.Add(k1);
-                        ((SpriteRenderer)k1.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        k1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
 
 
@@ -1804,7 +1804,7 @@ public class MyGameManager : MonoBehaviour
 
                         grid[x, y].IsK2 = true;
                         listK2.Add(k2);
-                        ((SpriteRenderer)k2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        k2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
 
                         break;
@@ -1817,7 +1817,7 @@ public class MyGameManager : MonoBehaviour
                         grid[x, y].IsCoin = true;
                         listCoin.Add(t0);
 
-                        ((SpriteRenderer)t0.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (x + 2) * (y + 2);
+                        t0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 2) * (y + 2);
 
 
 
@@ -2660,7 +2660,7 @@ public class MyGameManager : MonoBehaviour
                     e.GetComponent<E1Controller>().CurrentY = newY;
                     listHomeHide.Add(e);
 
-                    ((SpriteRenderer)e.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsE2)
                 {
@@ -2668,7 +2668,7 @@ public class MyGameManager : MonoBehaviour
                     e2.SetActive(true);
                     listSupport.Add(e2);
 
-                    ((SpriteRenderer)e2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                     e2.GetComponent<SupportController>().CurrentX = newX;
                     e2.GetComponent<SupportController>().CurrentY = newY;
 
@@ -2681,7 +2681,7 @@ public class MyGameManager : MonoBehaviour
                     e3.GetComponent<E3Controller>().CurrentY = newY;
                     listCannon.Add(e3);
 
-                    ((SpriteRenderer)e3.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e3.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsE4)
                 {
@@ -2691,7 +2691,7 @@ public class MyGameManager : MonoBehaviour
                     e4.GetComponent<DoorController>().CurrentY = newY;
                     listEntity.Add(e4);
 
-                    ((SpriteRenderer)e4.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e4.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsP1)
                 {
@@ -2699,7 +2699,7 @@ public class MyGameManager : MonoBehaviour
                     p1.SetActive(true);
                     listItem.Add(p1);
 
-                    ((SpriteRenderer)p1.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    p1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsBlock2)
                 {
@@ -2707,7 +2707,7 @@ public class MyGameManager : MonoBehaviour
                     b2.SetActive(true);
                     listBlock2.Add(b2);
 
-                    ((SpriteRenderer)b2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    b2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 // A plain block has no flag of its own, so it is inferred from a wall flag with no
                 // other marker on the cell. A b1 cell has only IsWall set.
@@ -2717,7 +2717,7 @@ public class MyGameManager : MonoBehaviour
                     b.SetActive(true);
                     listBlock.Add(b);
 
-                    ((SpriteRenderer)b.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    b.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsC1)
                 {
@@ -2727,7 +2727,7 @@ public class MyGameManager : MonoBehaviour
                     c1.GetComponent<CXController>().CurrentY = newY;
                     listCot.Add(c1);
 
-                    ((SpriteRenderer)c1.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    c1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsC0)
                 {
@@ -2737,7 +2737,7 @@ public class MyGameManager : MonoBehaviour
                     c0.GetComponent<CXController>().CurrentY = newY;
                     listCotBoss.Add(c0);
 
-                    ((SpriteRenderer)c0.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    c0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
 
                 }
                 if (grid[x, y].ISW2Tower)
@@ -2777,7 +2777,7 @@ public class MyGameManager : MonoBehaviour
                     grid[newX, newY].IsCoin = true;
                     listCoin.Add(t0);
 
-                    ((SpriteRenderer)t0.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    t0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsK1)
                 {
@@ -2788,7 +2788,7 @@ public class MyGameManager : MonoBehaviour
                     grid[newX, newY].IsK1 = true;
                     listK1.Add(k1);
 
-                    ((SpriteRenderer)k1.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    k1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
                 if (grid[x, y].IsK2)
                 {
@@ -2799,7 +2799,7 @@ public class MyGameManager : MonoBehaviour
                     grid[newX, newY].IsK2 = true;
                     listK2.Add(k2);
 
-                    ((SpriteRenderer)k2.GetComponent<SpriteRenderer>()).sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    k2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
                 }
 
             }

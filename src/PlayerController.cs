@@ -241,8 +241,8 @@ public class PlayerController : MonoBehaviour
                                 // entry and both wall marks are cleared right away.
                                 Game.GetComponent<MyGameManager>().listEnemy.Remove(ee);
                                 Destroy(ee);
-                                Game.GetComponent<MyGameManager>().removeWall((int)ii, (int)jj);
-                                Game.GetComponent<MyGameManager>().removeWallEnemy((int)ii, (int)jj);
+                                Game.GetComponent<MyGameManager>().removeWall(ii, jj);
+                                Game.GetComponent<MyGameManager>().removeWallEnemy(ii, jj);
                             }
                         }
                     }
@@ -303,7 +303,7 @@ public class PlayerController : MonoBehaviour
             transform.rotation = Quaternion.Euler(rotation);
             lastMove = 2;
         }
-        float dis = (int)center - (int)OldCurrentX;
+        float dis = center - OldCurrentX;
         // When the player already stands in the centre column, the yield below does not end the
         // coroutine. It resumes next frame and runs the closing lines again, which clears
         // doingState after PlayWinAI has set it to true following StartCoroutine.
@@ -316,7 +316,7 @@ public class PlayerController : MonoBehaviour
         while (t < 1f * Mathf.Abs(dis))
         {
             t += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
-            transform.position = Vector2.Lerp(new Vector3((int)(OldCurrentX + oldSpacex), (OldCurrentY + oldSpace), 0) * Game.GetComponent<MyGameManager>().m_TiLe, new Vector3((int)(center + oldSpacex), (OldCurrentY + oldSpace)) * Game.GetComponent<MyGameManager>().m_TiLe, t / Mathf.Abs(dis));
+            transform.position = Vector2.Lerp(new Vector3((OldCurrentX + oldSpacex), (OldCurrentY + oldSpace), 0) * Game.GetComponent<MyGameManager>().m_TiLe, new Vector3((center + oldSpacex), (OldCurrentY + oldSpace)) * Game.GetComponent<MyGameManager>().m_TiLe, t / Mathf.Abs(dis));
             yield return null;
         }
         doingState = false;
@@ -333,11 +333,11 @@ public class PlayerController : MonoBehaviour
         t = 0;
         factor = 1;
         m_PlayerContent.GetComponent<Animator>().SetTrigger("run_back");
-        float dis =  (int)(top - 1) - (int)OldCurrentY;
+        float dis =  (top - 1) - OldCurrentY;
         while (t < 1f * Mathf.Abs(dis))
         {
             t += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
-            transform.position = Vector2.Lerp(new Vector3((int)(center + oldSpacex), (OldCurrentY + oldSpace)) * Game.GetComponent<MyGameManager>().m_TiLe, new Vector3((int)(center + oldSpacex), (top + oldSpace - 1)) * Game.GetComponent<MyGameManager>().m_TiLe, t / Mathf.Abs(dis));
+            transform.position = Vector2.Lerp(new Vector3((center + oldSpacex), (OldCurrentY + oldSpace)) * Game.GetComponent<MyGameManager>().m_TiLe, new Vector3((center + oldSpacex), (top + oldSpace - 1)) * Game.GetComponent<MyGameManager>().m_TiLe, t / Mathf.Abs(dis));
             yield return null;
         }
         m_PlayerContent.GetComponent<Animator>().SetTrigger("stay_back");
@@ -1691,13 +1691,13 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            if ((int)listMove[numMoving].x > (int)OldCurrentX)
+            if ((int)listMove[numMoving].x > OldCurrentX)
             {
                 Vector3 rotation = new Vector3(0, 0, 0);
                 numRotate = 0;
                 transform.rotation = Quaternion.Euler(rotation);
             }
-            else if ((int)listMove[numMoving].x < (int)OldCurrentX)
+            else if ((int)listMove[numMoving].x < OldCurrentX)
             {
                 Vector3 rotation = new Vector3(0, -180, 0);
                 numRotate = 1;
@@ -2232,7 +2232,7 @@ public class PlayerController : MonoBehaviour
                         // empty; before that, Enemy14Dead is called.
                         if(Game.GetComponent<MyGameManager>().listCotBoss.Count == 0)
                         {
-                            Game.GetComponent<MyGameManager>().removeWallEnemy((int)x, (int)y);
+                            Game.GetComponent<MyGameManager>().removeWallEnemy(x, y);
                             ee.GetComponent<EnemyAStar>().stopenemy14 = true;
                             isNeedWaitBuddy = true;
                             m_KillBoss14.transform.position = ee.transform.position;
@@ -2264,7 +2264,7 @@ public class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        Game.GetComponent<MyGameManager>().removeWallEnemy((int)x, (int)y);
+                        Game.GetComponent<MyGameManager>().removeWallEnemy(x, y);
                         // For ordinary enemies this runs before the lunge, so the player's y is
                         // still that of the previous tile. Coming from above plays EnemyDead2.
                         if (transform.position.y > ee.transform.position.y)
@@ -2297,7 +2297,7 @@ public class PlayerController : MonoBehaviour
                 GameObject e2 = (GameObject)Instantiate(e1, new Vector3(w2t.transform.position.x, w2t.transform.position.y + 0.75f, 0), Quaternion.identity);
                 Game.GetComponent<MyGameManager>().listW2Tower.Remove(w2t);
                 Destroy(w2t);
-                Game.GetComponent<MyGameManager>().removeWall((int)x, (int)y);
+                Game.GetComponent<MyGameManager>().removeWall(x, y);
                 Game.GetComponent<MyGameManager>().grid[x, y].ISW2Tower = false;
             }
         }
@@ -2331,15 +2331,15 @@ public class PlayerController : MonoBehaviour
                     case 1:
                         Game.GetComponent<MyGameManager>().listCot.Remove(cx);
                         Destroy(cx);
-                        Game.GetComponent<MyGameManager>().removeWall((int)x, (int)y);
+                        Game.GetComponent<MyGameManager>().removeWall(x, y);
                         Game.GetComponent<MyGameManager>().grid[x, y].IsC1 = false;
                         GameObject enemy131 = GameObject.Find("Enemy131");
                         int enemy131X = enemy131.GetComponent<EnemyAStar>().currentGridPosition.x;
                         int enemy131Y = enemy131.GetComponent<EnemyAStar>().currentGridPosition.y;
                         Game.GetComponent<MyGameManager>().listEnemy.Remove(enemy131);
                         Destroy(enemy131);
-                        Game.GetComponent<MyGameManager>().removeWall((int)enemy131X, (int)enemy131Y);
-                        Game.GetComponent<MyGameManager>().removeWallEnemy((int)enemy131X, (int)enemy131Y);
+                        Game.GetComponent<MyGameManager>().removeWall(enemy131X, enemy131Y);
+                        Game.GetComponent<MyGameManager>().removeWallEnemy(enemy131X, enemy131Y);
                         GameObject e3 = (GameObject)Instantiate(e1, new Vector3(enemy131.transform.position.x, enemy131.transform.position.y + 0.75f, 0), Quaternion.identity);
                         break;
                     default:
@@ -2373,7 +2373,7 @@ public class PlayerController : MonoBehaviour
                     case 0:
                         Game.GetComponent<MyGameManager>().listCotBoss.Remove(cxB);
                         Destroy(cxB);
-                        Game.GetComponent<MyGameManager>().removeWall((int)x, (int)y);
+                        Game.GetComponent<MyGameManager>().removeWall(x, y);
                         Game.GetComponent<MyGameManager>().grid[x, y].IsC0 = false;
                         break;
                     case 1:
@@ -2644,7 +2644,7 @@ public class PlayerController : MonoBehaviour
                 Game.GetComponent<MyGameManager>().listCannon.Remove(c);
                 Game.GetComponent<MyGameManager>().listCannon.Add(c);
             }
-            Game.GetComponent<MyGameManager>().removeWall((int)x, (int)y);
+            Game.GetComponent<MyGameManager>().removeWall(x, y);
             Game.GetComponent<MyGameManager>().grid[x, y].IsE3 = false;
         }
     }

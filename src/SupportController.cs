@@ -65,7 +65,7 @@ public class SupportController : MonoBehaviour
 				// or Find returns null and the colour write throws.
 				Game.GetComponent<MyGameManager>().removeWall(CurrentX, CurrentY);
 				Game.GetComponent<MyGameManager>().removeWallE2(CurrentX, CurrentY);
-				GameObject.Find(Mathf.FloorToInt(CurrentX) + "," + Mathf.FloorToInt(CurrentY)).GetComponent<Renderer>().material.color = Color.white;
+				GameObject.Find(CurrentX + "," + CurrentY).GetComponent<Renderer>().material.color = Color.white;
 				// t is shared by every lerp below, so it has to start at zero on each step.
 				t = 0f;
 				factor = 1f;
@@ -122,7 +122,7 @@ public class SupportController : MonoBehaviour
 								animObject.GetComponent<Animator>().SetTrigger("attack");						
 								float t2 = 0f;
 								while (t2 < 1f) {
-										t2 += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+										t2 += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 					
 										yield return null;
 								}
@@ -130,7 +130,7 @@ public class SupportController : MonoBehaviour
 								// Vector2.Lerp clamps t to 1, so an overshoot on the last frame
 								// still lands exactly on the target.
 								while (t < 1f) {
-										t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+										t += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 										transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
 										yield return null;
 								}
@@ -159,7 +159,7 @@ public class SupportController : MonoBehaviour
 										r.sortingOrder = 10000;
 								}
 								while (t < 1f) {
-										t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+										t += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 										transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x - rX, listMove[numMoving].y), t));
 										yield return null;
 								}
@@ -167,7 +167,7 @@ public class SupportController : MonoBehaviour
 								animObject.GetComponent<Animator>().SetTrigger("attack");						
 								float t2 = 0f;
 								while (t2 < 1f) {
-										t2 += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+										t2 += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 					
 										yield return null;
 								}
@@ -175,7 +175,7 @@ public class SupportController : MonoBehaviour
 								CheckThisPos((int)listMove[numMoving].x, (int)listMove[numMoving].y);
 								t = 0f;
 								while (t < 1f) {
-										t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+										t += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 										// For a one-cell vertical step this start equals the end
 										// of the approach. From (2,2) to (2,3) facing +x, both are
 										// (1.5,3).
@@ -193,7 +193,7 @@ public class SupportController : MonoBehaviour
 						animObject.GetComponent<Animator>().SetTrigger("run"); 
 						
 						while (t < 1f) {
-								t += Time.deltaTime * (moveSpeed / (float)Game.GetComponent<MyGameManager>().gridSize) * factor;
+								t += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 								transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
 								yield
 						return null;
