@@ -166,7 +166,6 @@ public class MyGameManager : MonoBehaviour
 
         ////chieu rong
         gridHeight = listStr.Length;
-        int heightForCall = gridHeight - 1;
         foreach (string i in listStr)
         {
             string[] jster = i.Split(' ');
@@ -181,10 +180,9 @@ public class MyGameManager : MonoBehaviour
         {
             for (int y = 0; y < gridHeight; y++)
             {
-				bool hehe = false;
                 grid[x, y] = new MyPathNode()
                 {
-                    IsWall = hehe,
+                    IsWall = false,
                     X = x,
   					Y = y
                 };
@@ -731,7 +729,6 @@ public class MyGameManager : MonoBehaviour
 
         ////chieu rong
         gridHeight = listStr.Length;
-        int heightForCall = gridHeight - 1;
         foreach (string i in listStr)
         {
             string[] jster = i.Split(' ');
@@ -1420,8 +1417,6 @@ public class MyGameManager : MonoBehaviour
 						enemy117.GetComponent<EnemyAStar>().StartY = y;
 						enemy117.GetComponent<EnemyAStar>().enemyType = 11;
 						enemy117.GetComponent<EnemyAStar>().m_Index = 7;
-						enemy117.GetComponent<EnemyAStar>().StartX = x;
-						enemy117.GetComponent<EnemyAStar>().StartY = y;
 						listEnemy.Add(enemy117);
 
 						addWallEnemy(x, y);
@@ -1435,8 +1430,6 @@ public class MyGameManager : MonoBehaviour
 						enemy118.GetComponent<EnemyAStar>().StartY = y;
 						enemy118.GetComponent<EnemyAStar>().enemyType = 11;
 						enemy118.GetComponent<EnemyAStar>().m_Index = 8;
-						enemy118.GetComponent<EnemyAStar>().StartX = x;
-						enemy118.GetComponent<EnemyAStar>().StartY = y;
 						listEnemy.Add(enemy118);
 
 						addWallEnemy(x, y);
@@ -1450,8 +1443,6 @@ public class MyGameManager : MonoBehaviour
 						enemy119.GetComponent<EnemyAStar>().StartY = y;
 						enemy119.GetComponent<EnemyAStar>().enemyType = 11;
 						enemy119.GetComponent<EnemyAStar>().m_Index = 9;
-                        enemy119.GetComponent<EnemyAStar>().StartX = x;
-                        enemy119.GetComponent<EnemyAStar>().StartY = y;
 						listEnemy.Add(enemy119);
 
 						addWallEnemy(x, y);
@@ -1837,8 +1828,7 @@ public class MyGameManager : MonoBehaviour
         //camera init
         if (!firstTimeLoad)
         {
-            Vector3 vi = m_Camera.GetComponent<CameraController>().startPos;
-            m_Camera.transform.position = vi;
+            m_Camera.transform.position = m_Camera.GetComponent<CameraController>().startPos;
 
             if (gridHeight == 7)
             {
@@ -1866,7 +1856,6 @@ public class MyGameManager : MonoBehaviour
 
             ////chieu rong
             int gridHeight2 = listStr2.Length;
-            int heightForCall2 = gridHeight2;
 
             // vtGeneral uses the same start-token mapping as winType and stays 0 if the next file
             // has no start token.
@@ -1975,7 +1964,6 @@ public class MyGameManager : MonoBehaviour
 
             ////chieu rong
             int gridHeight2 = listStr2.Length;
-            int heightForCall2 = gridHeight2;
 
             int vtGeneral = 0;
 
@@ -2276,7 +2264,6 @@ public class MyGameManager : MonoBehaviour
                     if (o1m > o2m)
                     {
                         GameObject temp = o1;
-                        temp = o1;
                         dsgo[i] = o2;
                         dsgo[j] = temp;
                     }
@@ -2291,7 +2278,6 @@ public class MyGameManager : MonoBehaviour
                         else if (o2t == 12)
                         {
                             GameObject temp = o1;
-                            temp = o1;
                             dsgo[i] = o2;
                             dsgo[j] = temp;
                         }
@@ -2303,7 +2289,6 @@ public class MyGameManager : MonoBehaviour
                             if (o2i < o1i)
                             {
                                 GameObject temp = o1;
-                                temp = o1;
                                 dsgo[i] = o2;
                                 dsgo[j] = temp;
                             }
@@ -2557,8 +2542,6 @@ public class MyGameManager : MonoBehaviour
         {
             for (int y = 0; y < gridHeight; y++)
             {
-                int newX = x;
-                int newY = y;
                 Vector3 pos = new Vector3(x * m_TiLe + spacex * m_TiLe, y * m_TiLe + space * m_TiLe, 0);
 
                 if (grid[x, y].IsEnemy)
@@ -2570,8 +2553,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy11 = Instantiate(enemy);
                         enemy11.SetActive(true);
 
-                        enemy11.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy11.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy11.GetComponent<EnemyAStar>().StartX = x;
+                        enemy11.GetComponent<EnemyAStar>().StartY = y;
                         enemy11.GetComponent<EnemyAStar>().enemyType = 11;
                         enemy11.GetComponent<EnemyAStar>().m_Index = grid[x, y].enemyIndex;
                         listEnemy.Add(enemy11);
@@ -2581,8 +2564,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy12 = Instantiate(enemy2);
                         enemy12.SetActive(true);
 
-                        enemy12.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy12.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy12.GetComponent<EnemyAStar>().StartX = x;
+                        enemy12.GetComponent<EnemyAStar>().StartY = y;
                         enemy12.GetComponent<EnemyAStar>().enemyType = 12;
                         listEnemy.Add(enemy12);
                     }
@@ -2591,8 +2574,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy131 = Instantiate(enemy3);
                         enemy131.SetActive(true);
 
-                        enemy131.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy131.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy131.GetComponent<EnemyAStar>().StartX = x;
+                        enemy131.GetComponent<EnemyAStar>().StartY = y;
                         enemy131.GetComponent<EnemyAStar>().enemyType = 131;
                         enemy131.GetComponent<EnemyAStar>().m_Index = grid[x, y].enemyIndex;
 
@@ -2606,8 +2589,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy14 = Instantiate(enemy4);
                         enemy14.SetActive(true);
 
-                        enemy14.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy14.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy14.GetComponent<EnemyAStar>().StartX = x;
+                        enemy14.GetComponent<EnemyAStar>().StartY = y;
                         enemy14.GetComponent<EnemyAStar>().enemyType = 14;
 						listEnemy.Add(enemy14);
 
@@ -2617,8 +2600,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy14 = Instantiate(enemy5);
                         enemy14.SetActive(true);
 
-                        enemy14.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy14.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy14.GetComponent<EnemyAStar>().StartX = x;
+                        enemy14.GetComponent<EnemyAStar>().StartY = y;
                         enemy14.GetComponent<EnemyAStar>().enemyType = 21;
 						listEnemy.Add(enemy14);
 
@@ -2628,8 +2611,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy14 = Instantiate(enemy6);
                         enemy14.SetActive(true);
 
-                        enemy14.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy14.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy14.GetComponent<EnemyAStar>().StartX = x;
+                        enemy14.GetComponent<EnemyAStar>().StartY = y;
                         enemy14.GetComponent<EnemyAStar>().enemyType = 22;
 						listEnemy.Add(enemy14);
 
@@ -2639,8 +2622,8 @@ public class MyGameManager : MonoBehaviour
                         GameObject enemy1516 = Instantiate(grid[x, y].enemyType == 15 ? enemy5 : enemy6);
                         enemy1516.SetActive(true);
 
-                        enemy1516.GetComponent<EnemyAStar>().StartX = newX;
-                        enemy1516.GetComponent<EnemyAStar>().StartY = newY;
+                        enemy1516.GetComponent<EnemyAStar>().StartX = x;
+                        enemy1516.GetComponent<EnemyAStar>().StartY = y;
                         enemy1516.GetComponent<EnemyAStar>().enemyType = grid[x, y].enemyType;
                         listEnemy.Add(enemy1516);
                     }
@@ -2656,11 +2639,11 @@ public class MyGameManager : MonoBehaviour
                 {
                     GameObject e = (GameObject)Instantiate(m_E1Prefab, pos, Quaternion.identity);
                     e.SetActive(true);
-                    e.GetComponent<E1Controller>().CurrentX = newX;
-                    e.GetComponent<E1Controller>().CurrentY = newY;
+                    e.GetComponent<E1Controller>().CurrentX = x;
+                    e.GetComponent<E1Controller>().CurrentY = y;
                     listHomeHide.Add(e);
 
-                    e.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsE2)
                 {
@@ -2668,30 +2651,30 @@ public class MyGameManager : MonoBehaviour
                     e2.SetActive(true);
                     listSupport.Add(e2);
 
-                    e2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
-                    e2.GetComponent<SupportController>().CurrentX = newX;
-                    e2.GetComponent<SupportController>().CurrentY = newY;
+                    e2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
+                    e2.GetComponent<SupportController>().CurrentX = x;
+                    e2.GetComponent<SupportController>().CurrentY = y;
 
                 }
                 if (grid[x, y].IsE3)
                 {
                     GameObject e3 = (GameObject)Instantiate(m_E3Prefab, pos, Quaternion.identity);
                     e3.SetActive(true);
-                    e3.GetComponent<E3Controller>().CurrentX = newX;
-                    e3.GetComponent<E3Controller>().CurrentY = newY;
+                    e3.GetComponent<E3Controller>().CurrentX = x;
+                    e3.GetComponent<E3Controller>().CurrentY = y;
                     listCannon.Add(e3);
 
-                    e3.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e3.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsE4)
                 {
                     GameObject e4 = (GameObject)Instantiate(m_E4Prefab, pos, Quaternion.identity);
                     e4.SetActive(true);
-                    e4.GetComponent<DoorController>().CurrentX = newX;
-                    e4.GetComponent<DoorController>().CurrentY = newY;
+                    e4.GetComponent<DoorController>().CurrentX = x;
+                    e4.GetComponent<DoorController>().CurrentY = y;
                     listEntity.Add(e4);
 
-                    e4.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    e4.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsP1)
                 {
@@ -2699,7 +2682,7 @@ public class MyGameManager : MonoBehaviour
                     p1.SetActive(true);
                     listItem.Add(p1);
 
-                    p1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    p1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsBlock2)
                 {
@@ -2707,7 +2690,7 @@ public class MyGameManager : MonoBehaviour
                     b2.SetActive(true);
                     listBlock2.Add(b2);
 
-                    b2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    b2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 // A plain block has no flag of its own, so it is inferred from a wall flag with no
                 // other marker on the cell. A b1 cell has only IsWall set.
@@ -2717,27 +2700,27 @@ public class MyGameManager : MonoBehaviour
                     b.SetActive(true);
                     listBlock.Add(b);
 
-                    b.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    b.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsC1)
                 {
                     GameObject c1 = (GameObject)Instantiate(m_CXPrefab, pos, Quaternion.identity);
                     c1.GetComponent<CXController>().id = 1;
-                    c1.GetComponent<CXController>().CurrentX = newX;
-                    c1.GetComponent<CXController>().CurrentY = newY;
+                    c1.GetComponent<CXController>().CurrentX = x;
+                    c1.GetComponent<CXController>().CurrentY = y;
                     listCot.Add(c1);
 
-                    c1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    c1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsC0)
                 {
                     GameObject c0 = (GameObject)Instantiate(m_CXPrefab, pos, Quaternion.identity);
                     c0.GetComponent<CXController>().id = 0;
-                    c0.GetComponent<CXController>().CurrentX = newX;
-                    c0.GetComponent<CXController>().CurrentY = newY;
+                    c0.GetComponent<CXController>().CurrentX = x;
+                    c0.GetComponent<CXController>().CurrentY = y;
                     listCotBoss.Add(c0);
 
-                    c0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    c0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
 
                 }
                 if (grid[x, y].ISW2Tower)
@@ -2746,8 +2729,8 @@ public class MyGameManager : MonoBehaviour
                     enemy23.transform.position = pos;
                     enemy23.SetActive(true);
 
-                    enemy23.GetComponent<TowerW2Controller>().CurrentX = newX;
-                    enemy23.GetComponent<TowerW2Controller>().CurrentY = newY;
+                    enemy23.GetComponent<TowerW2Controller>().CurrentX = x;
+                    enemy23.GetComponent<TowerW2Controller>().CurrentY = y;
                     listW2Tower.Add(enemy23);
                 }
                 if (grid[x, y].IsW2Boss)
@@ -2756,50 +2739,50 @@ public class MyGameManager : MonoBehaviour
                     enemy24.transform.position = pos;
                     enemy24.SetActive(true);
 
-                    enemy24.GetComponent<BossW2Controller>().CurrentX = newX;
-                    enemy24.GetComponent<BossW2Controller>().CurrentY = newY;
+                    enemy24.GetComponent<BossW2Controller>().CurrentX = x;
+                    enemy24.GetComponent<BossW2Controller>().CurrentY = y;
                     listW2Boss.Add(enemy24);
                 }
                 if (grid[x, y].IsC15)
                 {
                     GameObject c15 = (GameObject)Instantiate(grid[x, y].c15Id == 2 ? m_C152Prefab : m_C15Prefab, pos, Quaternion.identity);
                     c15.GetComponent<C15Controller>().id = grid[x, y].c15Id;
-                    c15.GetComponent<C15Controller>().CurrentX = newX;
-                    c15.GetComponent<C15Controller>().CurrentY = newY;
+                    c15.GetComponent<C15Controller>().CurrentX = x;
+                    c15.GetComponent<C15Controller>().CurrentY = y;
                     listC15.Add(c15);
                 }
                 if (grid[x, y].IsCoin)
                 {
                     GameObject t0 = (GameObject)Instantiate(m_T0Prefab, pos, Quaternion.identity);
-                    t0.GetComponent<CoinController>().CurrentX = newX;
-                    t0.GetComponent<CoinController>().CurrentY = newY;
+                    t0.GetComponent<CoinController>().CurrentX = x;
+                    t0.GetComponent<CoinController>().CurrentY = y;
 
-                    grid[newX, newY].IsCoin = true;
+                    grid[x, y].IsCoin = true;
                     listCoin.Add(t0);
 
-                    t0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    t0.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsK1)
                 {
                     GameObject k1 = (GameObject)Instantiate(m_K1Prefab, pos, Quaternion.identity);
                     k1.name = "k1";
-                    k1.GetComponent<K1Controller>().CurrentX = newX;
-                    k1.GetComponent<K1Controller>().CurrentY = newY;
-                    grid[newX, newY].IsK1 = true;
+                    k1.GetComponent<K1Controller>().CurrentX = x;
+                    k1.GetComponent<K1Controller>().CurrentY = y;
+                    grid[x, y].IsK1 = true;
                     listK1.Add(k1);
 
-                    k1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    k1.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
                 if (grid[x, y].IsK2)
                 {
                     GameObject k2 = (GameObject)Instantiate(m_K2Prefab, pos, Quaternion.identity);
                     k2.name = "k2";
-                    k2.GetComponent<K2Controller>().CurrentX = newX;
-                    k2.GetComponent<K2Controller>().CurrentY = newY;
-                    grid[newX, newY].IsK2 = true;
+                    k2.GetComponent<K2Controller>().CurrentX = x;
+                    k2.GetComponent<K2Controller>().CurrentY = y;
+                    grid[x, y].IsK2 = true;
                     listK2.Add(k2);
 
-                    k2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (newX + 1) * (newY + 1);
+                    k2.GetComponent<SpriteRenderer>().sortingOrder = -1000 - (x + 1) * (y + 1);
                 }
 
             }
@@ -2839,7 +2822,6 @@ public class MyGameManager : MonoBehaviour
         {
             for (int y = 0; y < gridHeight; y++)
             {
-                bool hehe = false;
                 gridSave[x, y] = new MyPathNode()
                 {
                     IsWall = grid[x, y].IsWall,

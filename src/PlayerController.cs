@@ -898,11 +898,10 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        int numMap = 0;
         // listStarConfig is indexed from 0 by a map number that starts at 1, so map 3 reads entry
         // 2.
         int current = PlayerPrefs.GetInt("KEY_CUR_MAP");
-        numMap = Game.GetComponent<MyGameManager>().listStarConfig[current - 1];
+        int numMap = Game.GetComponent<MyGameManager>().listStarConfig[current - 1];
         lblNumMove.text = numMove.ToString() + "/" + numMap;
     }
 
@@ -1952,17 +1951,14 @@ public class PlayerController : MonoBehaviour
             if (needWaitE16)
             {
                 float ttemp = 0;
-                float factortemp = 1;
                 SoundManager.GetComponent<SoundManager>().PlaySFXGaiBoss();
                 Game.GetComponent<MyGameManager>().SawAction();
-                ttemp = 0;
-                factortemp = 1;
                 needWaitE16 = false;
                 if (playerNeedDeadE16)
                 {
                     m_PlayerContent.GetComponent<SpriteRenderer>().enabled = false;
                     m_PlayerShadow.GetComponent<SpriteRenderer>().enabled = false;
-                    GameObject effect = (GameObject)Instantiate(effectEnemyPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
+                    Instantiate(effectEnemyPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
                     StartCoroutine(dead());
                     playerNeedDeadE16 = false;
                 }
@@ -1970,7 +1966,7 @@ public class PlayerController : MonoBehaviour
                 // gridSize 1 and moveSpeed 4.
                 while (ttemp < 8)
                 {
-                    ttemp += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factortemp;
+                    ttemp += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize);
                     yield return null;
                 }
                 if (e16 != null)
@@ -2050,7 +2046,7 @@ public class PlayerController : MonoBehaviour
         isDead = true;
         m_PlayerContent.GetComponent<SpriteRenderer>().enabled = false;
         m_PlayerShadow.GetComponent<SpriteRenderer>().enabled = false;
-        GameObject effect = (GameObject)Instantiate(effectPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
+        Instantiate(effectPrefab, new Vector3(transform.position.x, transform.position.y, 0), Quaternion.identity);
         StartCoroutine(dead());
     }
 
@@ -2061,10 +2057,9 @@ public class PlayerController : MonoBehaviour
     public IEnumerator dead()
     {
         float tt = 0;
-        float factorrrr = 1;
         while (tt < 0.75f)
         {
-            tt += Time.deltaTime * (2f / Game.GetComponent<MyGameManager>().gridSize) * factorrrr;
+            tt += Time.deltaTime * (2f / Game.GetComponent<MyGameManager>().gridSize);
             yield return null;
         }
         isNeedPlayLoseAI = true;
@@ -2109,10 +2104,8 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    GameObject e1 = effectEnemyPrefab;
-                    GameObject e2 = (GameObject)Instantiate(e1, new Vector3(c15.transform.position.x, c15.transform.position.y + 0.25f, 0), Quaternion.identity);
-                    GameObject e3 = effect2EnemyPrefab;
-                    GameObject e4 = (GameObject)Instantiate(e3, new Vector3(c15.transform.position.x, c15.transform.position.y + 0.25f, 0), Quaternion.identity);
+                    Instantiate(effectEnemyPrefab, new Vector3(c15.transform.position.x, c15.transform.position.y + 0.25f, 0), Quaternion.identity);
+                    Instantiate(effect2EnemyPrefab, new Vector3(c15.transform.position.x, c15.transform.position.y + 0.25f, 0), Quaternion.identity);
                     Game.GetComponent<MyGameManager>().listC15.Remove(c15);
                     Destroy(c15);
                     Game.GetComponent<MyGameManager>().grid[x, y].IsC15 = false;
@@ -2132,8 +2125,7 @@ public class PlayerController : MonoBehaviour
             }
             if (coin != null)
             {
-                GameObject e1 = fx_Coin;
-                GameObject e2 = (GameObject)Instantiate(e1, new Vector3(coin.transform.position.x, coin.transform.position.y + 0.25f, 0), Quaternion.identity);
+                Instantiate(fx_Coin, new Vector3(coin.transform.position.x, coin.transform.position.y + 0.25f, 0), Quaternion.identity);
                 Game.GetComponent<MyGameManager>().listCoin.Remove(coin);
                 Game.GetComponent<MyGameManager>().EatCoin();
                 Destroy(coin);
@@ -2159,8 +2151,7 @@ public class PlayerController : MonoBehaviour
             }
             if (k1 != null)
             {
-                GameObject e1 = fx_Coin;
-                GameObject e2 = (GameObject)Instantiate(e1, new Vector3(k1.transform.position.x, k1.transform.position.y + 0.25f, 0), Quaternion.identity);
+                Instantiate(fx_Coin, new Vector3(k1.transform.position.x, k1.transform.position.y + 0.25f, 0), Quaternion.identity);
                 Game.GetComponent<MyGameManager>().listK1.Remove(k1);
                 Destroy(k1);
             }
@@ -2293,8 +2284,7 @@ public class PlayerController : MonoBehaviour
             }
             if (w2t != null)
             {
-                GameObject e1 = effectPrefab;
-                GameObject e2 = (GameObject)Instantiate(e1, new Vector3(w2t.transform.position.x, w2t.transform.position.y + 0.75f, 0), Quaternion.identity);
+                Instantiate(effectPrefab, new Vector3(w2t.transform.position.x, w2t.transform.position.y + 0.75f, 0), Quaternion.identity);
                 Game.GetComponent<MyGameManager>().listW2Tower.Remove(w2t);
                 Destroy(w2t);
                 Game.GetComponent<MyGameManager>().removeWall(x, y);
@@ -2317,8 +2307,7 @@ public class PlayerController : MonoBehaviour
 
             if (cx != null)
             {
-                GameObject e1 = effectPrefab;
-                GameObject e2 = (GameObject)Instantiate(e1, new Vector3(cx.transform.position.x, cx.transform.position.y + 0.75f, 0), Quaternion.identity);
+                Instantiate(effectPrefab, new Vector3(cx.transform.position.x, cx.transform.position.y + 0.75f, 0), Quaternion.identity);
 
                 int id = cx.GetComponent<CXController>().id;
                 // Only id 1 removes the object. It also removes the enemy named "Enemy131", which
@@ -2340,7 +2329,7 @@ public class PlayerController : MonoBehaviour
                         Destroy(enemy131);
                         Game.GetComponent<MyGameManager>().removeWall(enemy131X, enemy131Y);
                         Game.GetComponent<MyGameManager>().removeWallEnemy(enemy131X, enemy131Y);
-                        GameObject e3 = (GameObject)Instantiate(e1, new Vector3(enemy131.transform.position.x, enemy131.transform.position.y + 0.75f, 0), Quaternion.identity);
+                        Instantiate(effectPrefab, new Vector3(enemy131.transform.position.x, enemy131.transform.position.y + 0.75f, 0), Quaternion.identity);
                         break;
                     default:
                         break;
@@ -2363,8 +2352,8 @@ public class PlayerController : MonoBehaviour
 
             if (cxB != null)
             {
-                GameObject e3 = (GameObject)Instantiate(effectEnemyPrefab, new Vector3(cxB.transform.position.x, cxB.transform.position.y + 0.25f, 0), Quaternion.identity);
-                GameObject e4 = (GameObject)Instantiate(effect2EnemyPrefab, new Vector3(cxB.transform.position.x, cxB.transform.position.y + 0.25f, 0), Quaternion.identity);
+                Instantiate(effectEnemyPrefab, new Vector3(cxB.transform.position.x, cxB.transform.position.y + 0.25f, 0), Quaternion.identity);
+                Instantiate(effect2EnemyPrefab, new Vector3(cxB.transform.position.x, cxB.transform.position.y + 0.25f, 0), Quaternion.identity);
 
                 int id = cxB.GetComponent<CXController>().id;
                 // Only id 0 removes the object.
@@ -2547,7 +2536,7 @@ public class PlayerController : MonoBehaviour
                 {
                     for (int j = i + 1; j < ED3.Count; j++)
                     {
-                        Dictionary<string, int> temp = new Dictionary<string, int>();
+                        Dictionary<string, int> temp;
                         Dictionary<string, int> t1 = ED3[i];
                         Dictionary<string, int> t2 = ED3[j];
                         string i1 = i.ToString();
@@ -2583,8 +2572,7 @@ public class PlayerController : MonoBehaviour
                     if (FX <= Game.GetComponent<MyGameManager>().gridWidth / 2)
                     {
                         //cranepre
-                        GameObject f1 = m_CranePrefab;
-                        GameObject f2 = (GameObject)Instantiate(f1, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                        GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                         Vector3 rotation = new Vector3(0, -180, 0);
                         f2.transform.rotation = Quaternion.Euler(rotation);
                         f2.GetComponent<CraneController>().type = 0;
@@ -2593,8 +2581,7 @@ public class PlayerController : MonoBehaviour
                     else
                     {
                         //crane
-                        GameObject f1 = m_CranePrefab;
-                        GameObject f2 = (GameObject)Instantiate(f1, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                        GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                         f2.GetComponent<CraneController>().type = 1;
                         f2.GetComponent<CraneController>().DoIt(new Vector3(f.transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), f);
                     }
@@ -2607,8 +2594,7 @@ public class PlayerController : MonoBehaviour
                 isNeedWaitThrow = true;
                 if (CurrentX <= Game.GetComponent<MyGameManager>().gridWidth / 2)
                 {
-                    GameObject f1 = m_CranePrefab;
-                    GameObject f2 = (GameObject)Instantiate(f1, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                    GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                     Vector3 rotation = new Vector3(0, -180, 0);
                     f2.transform.rotation = Quaternion.Euler(rotation);
                     f2.GetComponent<CraneController>().type = 0;
@@ -2616,8 +2602,7 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    GameObject f1 = m_CranePrefab;
-                    GameObject f2 = (GameObject)Instantiate(f1, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                    GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                     f2.GetComponent<CraneController>().type = 1;
                     f2.GetComponent<CraneController>().DoItWithPlayer(new Vector3(transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), gameObject);
                 }

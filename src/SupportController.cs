@@ -98,27 +98,20 @@ public class SupportController : MonoBehaviour
 				bool isEnemy = false;
 				bool isC1 = false;
 				bool isC0 = false;
-				bool isW2Tower = false;
 				if (Game.GetComponent<MyGameManager>().grid[(int)listMove[numMoving].x, (int)listMove[numMoving].y].IsEnemy) {
 						isEnemy = true;
 				}
 				if (Game.GetComponent<MyGameManager>().grid[(int)listMove[numMoving].x, (int)listMove[numMoving].y].IsC1) {
 						isC1 = true;
 				}
-				if (Game.GetComponent<MyGameManager>().grid[(int)listMove[numMoving].x, (int)listMove[numMoving].y].ISW2Tower) {
-						isW2Tower = true;
-				}
 				if (Game.GetComponent<MyGameManager>().grid[(int)listMove[numMoving].x, (int)listMove[numMoving].y].IsC0) {
 						isC0 = true;
 				}
 				if (isEnemy || isC1 || isC0) {
-						int tX = (int)listMove[numMoving].x;
 						int tY = (int)listMove[numMoving].y;
 						// Same row as the old cell: the unit plays the attack in place for one
 						// phase, resolves the cell, then walks in.
 						if (tY == OldCurrentY) {
-								float rX = 0f;
-								float rY = 0f;
 								animObject.GetComponent<Animator>().SetTrigger("attack");						
 								float t2 = 0f;
 								while (t2 < 1f) {
@@ -154,8 +147,6 @@ public class SupportController : MonoBehaviour
 								// Raised while beside the occupant so the unit draws over it.
 								Renderer[] renderers = GetComponentsInChildren<Renderer>();
 								foreach (Renderer r in renderers) {
-										int ac = r.sortingOrder;
-					
 										r.sortingOrder = 10000;
 								}
 								while (t < 1f) {
@@ -185,7 +176,6 @@ public class SupportController : MonoBehaviour
 								// Sorting order drops to 1000, not to each renderer's earlier
 								// value.
 								foreach (Renderer r in renderers) {
-										int ac = r.sortingOrder;
 										r.sortingOrder = 1000;
 								}
 						}
@@ -335,7 +325,7 @@ public class SupportController : MonoBehaviour
 						if (Enemy != null) {
 								// enemyType 131 and 14 are left alive here.
 								if (Enemy.GetComponent<EnemyAStar>().enemyType != 131 && Enemy.GetComponent<EnemyAStar>().enemyType != 14) {
-										GameObject anim = (GameObject)Instantiate(effectPrefab, new Vector3(Enemy.transform.position.x, Enemy.transform.position.y + 0.75f, 0f), Quaternion.identity);
+										Instantiate(effectPrefab, new Vector3(Enemy.transform.position.x, Enemy.transform.position.y + 0.75f, 0f), Quaternion.identity);
 										if (Enemy.GetComponent<EnemyAStar>().enemyType == 22) {
 												Debug.Log("Enemy 22 no");
 												// Only when the type-22 enemy sits on the unit's own
@@ -362,7 +352,7 @@ public class SupportController : MonoBehaviour
 								}
 						}
 						if (TowerW2Controller != null) {
-								GameObject anim = (GameObject)Instantiate(effectPrefab, new Vector3(TowerW2Controller.transform.position.x, TowerW2Controller.transform.position.y + 0.75f, 0f), Quaternion.identity);
+								Instantiate(effectPrefab, new Vector3(TowerW2Controller.transform.position.x, TowerW2Controller.transform.position.y + 0.75f, 0f), Quaternion.identity);
 								Game.GetComponent<MyGameManager>().listW2Tower.Remove(TowerW2Controller);
 								Destroy(TowerW2Controller);
 								Game.GetComponent<MyGameManager>().removeWall(x, y);
@@ -378,7 +368,7 @@ public class SupportController : MonoBehaviour
 								}
 						}
 						if (cotController != null) {
-								GameObject anim = (GameObject)Instantiate(effectPrefab, new Vector3(cotController.transform.position.x, cotController.transform.position.y + 0.75f, 0f), Quaternion.identity);
+								Instantiate(effectPrefab, new Vector3(cotController.transform.position.x, cotController.transform.position.y + 0.75f, 0f), Quaternion.identity);
 								int type = cotController.GetComponent<CXController>().id;
 				
 								switch (type) {
@@ -398,7 +388,7 @@ public class SupportController : MonoBehaviour
 											Game.GetComponent<MyGameManager>().removeWallEnemy(enX, enY);
 											// Destroy is deferred to the end of the frame, so the
 											// destroyed enemy's transform is still readable here.
-											GameObject anim2 = (GameObject)Instantiate(effectPrefab, new Vector3(enemy.transform.position.x, enemy.transform.position.y + 0.75f, 0f), Quaternion.identity);
+											Instantiate(effectPrefab, new Vector3(enemy.transform.position.x, enemy.transform.position.y + 0.75f, 0f), Quaternion.identity);
 										break;
 								}
 						}
@@ -412,7 +402,7 @@ public class SupportController : MonoBehaviour
 								}
 						}
 						if (cotbController != null) {
-								GameObject anim = (GameObject)Instantiate(effectPrefab,
+								Instantiate(effectPrefab,
 				new Vector3(cotbController.transform.position.x, cotbController.transform.position.y + 0.75f, 0f),
 				Quaternion.identity);
 								int type = cotbController.GetComponent<CXController>().id;
