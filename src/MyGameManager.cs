@@ -168,10 +168,10 @@ public class MyGameManager : MonoBehaviour
         gridHeight = listStr.Length;
         foreach (string i in listStr)
         {
-            string[] jster = i.Split(' ');
+            string[] words = i.Split(' ');
             // Width comes from the last line only, as tokens minus one, so rows are expected to
             // end with a space. "0 b1 0 " splits into 4 parts, giving width 3.
-            gridWidth = jster.Length - 1;
+            gridWidth = words.Length - 1;
         }
         // Every cell starts open; LoadMap then marks the occupied ones.
         grid = new MyPathNode[gridWidth, gridHeight];
@@ -214,7 +214,7 @@ public class MyGameManager : MonoBehaviour
             PlayerPrefs.SetInt("key_tutorial",1);
         }
     }
-    #region Resart
+    #region Restart
 
 
 
@@ -731,8 +731,8 @@ public class MyGameManager : MonoBehaviour
         gridHeight = listStr.Length;
         foreach (string i in listStr)
         {
-            string[] jster = i.Split(' ');
-            gridWidth = jster.Length - 1;
+            string[] words = i.Split(' ');
+            gridWidth = words.Length - 1;
         }
         grid = new MyPathNode[gridWidth, gridHeight];
 
@@ -999,9 +999,9 @@ public class MyGameManager : MonoBehaviour
         y = heightForCall;
         foreach (string i in listStr)
         {
-            string[] jster = i.Split(' ');
-            gridWidth = jster.Length - 1;
-            foreach (string word in jster)
+            string[] words = i.Split(' ');
+            gridWidth = words.Length - 1;
+            foreach (string word in words)
             {
                 
                 switch (word)
@@ -1863,10 +1863,10 @@ public class MyGameManager : MonoBehaviour
 
             foreach (string i in listStr2)
             {
-                string[] jster = i.Split(' ');
+                string[] words = i.Split(' ');
 
 
-                foreach (string word in jster)
+                foreach (string word in words)
                 {
 
                     switch (word)
@@ -1969,10 +1969,10 @@ public class MyGameManager : MonoBehaviour
 
             foreach (string i in listStr2)
             {
-                string[] jster = i.Split(' ');
+                string[] words = i.Split(' ');
 
 
-                foreach (string word in jster)
+                foreach (string word in words)
                 {
 
                     switch (word)
@@ -2128,20 +2128,20 @@ public class MyGameManager : MonoBehaviour
     }
     public void GenEnemy2(int col, int row)
     {
-        GameObject enemy111 = Instantiate(enemy2);
-        enemy111.SetActive(true);
+        GameObject enemy121 = Instantiate(enemy2);
+        enemy121.SetActive(true);
 
-        enemy111.GetComponent<EnemyAStar>().StartX = col;
-        enemy111.GetComponent<EnemyAStar>().StartY = row;
-        enemy111.GetComponent<EnemyAStar>().enemyType = 12;
-        enemy111.GetComponent<EnemyAStar>().rangeFind = 100;
+        enemy121.GetComponent<EnemyAStar>().StartX = col;
+        enemy121.GetComponent<EnemyAStar>().StartY = row;
+        enemy121.GetComponent<EnemyAStar>().enemyType = 12;
+        enemy121.GetComponent<EnemyAStar>().rangeFind = 100;
 
-        listEnemy.Add(enemy111);
+        listEnemy.Add(enemy121);
 
         addWallEnemy(col, row);
         addWallEnemyType(col, row, 12);
-        enemy111.GetComponent<EnemyAStar>().m_Index = 1;
-        enemy111.GetComponent<EnemyAStar>().noNeedeedSleep = true;
+        enemy121.GetComponent<EnemyAStar>().m_Index = 1;
+        enemy121.GetComponent<EnemyAStar>().noNeedeedSleep = true;
     }
 
     /// <summary>
@@ -2597,24 +2597,24 @@ public class MyGameManager : MonoBehaviour
                     }
                     if (grid[x, y].enemyType == 21)
                     {
-                        GameObject enemy14 = Instantiate(enemy5);
-                        enemy14.SetActive(true);
+                        GameObject enemy21 = Instantiate(enemy5);
+                        enemy21.SetActive(true);
 
-                        enemy14.GetComponent<EnemyAStar>().StartX = x;
-                        enemy14.GetComponent<EnemyAStar>().StartY = y;
-                        enemy14.GetComponent<EnemyAStar>().enemyType = 21;
-						listEnemy.Add(enemy14);
+                        enemy21.GetComponent<EnemyAStar>().StartX = x;
+                        enemy21.GetComponent<EnemyAStar>().StartY = y;
+                        enemy21.GetComponent<EnemyAStar>().enemyType = 21;
+						listEnemy.Add(enemy21);
 
                     }
                     if (grid[x, y].enemyType == 22)
                     {
-                        GameObject enemy14 = Instantiate(enemy6);
-                        enemy14.SetActive(true);
+                        GameObject enemy22 = Instantiate(enemy6);
+                        enemy22.SetActive(true);
 
-                        enemy14.GetComponent<EnemyAStar>().StartX = x;
-                        enemy14.GetComponent<EnemyAStar>().StartY = y;
-                        enemy14.GetComponent<EnemyAStar>().enemyType = 22;
-						listEnemy.Add(enemy14);
+                        enemy22.GetComponent<EnemyAStar>().StartX = x;
+                        enemy22.GetComponent<EnemyAStar>().StartY = y;
+                        enemy22.GetComponent<EnemyAStar>().enemyType = 22;
+						listEnemy.Add(enemy22);
 
                     }
                     if (grid[x, y].enemyType == 15 || grid[x, y].enemyType == 16)

@@ -209,40 +209,40 @@ public class PlayerController : MonoBehaviour
                     countDownFireBall = maxCountDownFireBall;
                     Debug.Log("FireBall " + hit.collider.transform.position.x + "-" + hit.collider.transform.position.y);
                     // The world position in tiles, less the map's offset, is the grid cell.
-                    int ii = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
-                    int jj = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
-                    if (Game.GetComponent<MyGameManager>().grid[ii, jj].IsEnemy)
+                    int cellX = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
+                    int cellY = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
+                    if (Game.GetComponent<MyGameManager>().grid[cellX, cellY].IsEnemy)
                     {
                         Debug.Log("FireBall Enemy");
-                        GameObject ee = null;
+                        GameObject target = null;
                         // If several enemies share the tile, the last one in listEnemy is taken.
                         foreach (GameObject e in Game.GetComponent<MyGameManager>().listEnemy)
                         {
-                            if (e.GetComponent<EnemyAStar>().currentGridPosition.x == ii && e.GetComponent<EnemyAStar>().currentGridPosition.y == jj)
+                            if (e.GetComponent<EnemyAStar>().currentGridPosition.x == cellX && e.GetComponent<EnemyAStar>().currentGridPosition.y == cellY)
                             {
-                                ee = e;
+                                target = e;
                             }
                         }
-                        if (ee != null)
+                        if (target != null)
                         {
                             // Enemy types 131 and 14 are immune to both skills. A type 22 enemy on
                             // the player's own tile kills the player as it is removed.
-                            if (ee.GetComponent<EnemyAStar>().enemyType != 131 && ee.GetComponent<EnemyAStar>().enemyType != 14)
+                            if (target.GetComponent<EnemyAStar>().enemyType != 131 && target.GetComponent<EnemyAStar>().enemyType != 14)
                             {
-                                if (ee.GetComponent<EnemyAStar>().enemyType == 22)
+                                if (target.GetComponent<EnemyAStar>().enemyType == 22)
                                 {
                                     Debug.Log("Enemy 22 no");
-                                    if (ee.GetComponent<EnemyAStar>().currentGridPosition.x == CurrentX && ee.GetComponent<EnemyAStar>().currentGridPosition.y == CurrentY)
+                                    if (target.GetComponent<EnemyAStar>().currentGridPosition.x == CurrentX && target.GetComponent<EnemyAStar>().currentGridPosition.y == CurrentY)
                                     {
                                         PlayerBoom();
                                     }
                                 }
                                 // Destroy takes effect at the end of the frame, while the list
                                 // entry and both wall marks are cleared right away.
-                                Game.GetComponent<MyGameManager>().listEnemy.Remove(ee);
-                                Destroy(ee);
-                                Game.GetComponent<MyGameManager>().removeWall(ii, jj);
-                                Game.GetComponent<MyGameManager>().removeWallEnemy(ii, jj);
+                                Game.GetComponent<MyGameManager>().listEnemy.Remove(target);
+                                Destroy(target);
+                                Game.GetComponent<MyGameManager>().removeWall(cellX, cellY);
+                                Game.GetComponent<MyGameManager>().removeWallEnemy(cellX, cellY);
                             }
                         }
                     }
@@ -251,24 +251,24 @@ public class PlayerController : MonoBehaviour
                 {
                     countDownFreeze = maxCountDownFreeze;
                     Debug.Log("Freeze " + hit.collider.transform.position.x + "-" + hit.collider.transform.position.y);
-                    int ii = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
-                    int jj = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
-                    if (Game.GetComponent<MyGameManager>().grid[ii, jj].IsEnemy)
+                    int cellX = (int)(hit.collider.transform.position.x / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().spacex;
+                    int cellY = (int)(hit.collider.transform.position.y / Game.GetComponent<MyGameManager>().m_TiLe) - Game.GetComponent<MyGameManager>().space;
+                    if (Game.GetComponent<MyGameManager>().grid[cellX, cellY].IsEnemy)
                     {
                         Debug.Log("FireBall Enemy");
-                        GameObject ee = null;
+                        GameObject target = null;
                         foreach (GameObject e in Game.GetComponent<MyGameManager>().listEnemy)
                         {
-                            if (e.GetComponent<EnemyAStar>().currentGridPosition.x == ii && e.GetComponent<EnemyAStar>().currentGridPosition.y == jj)
+                            if (e.GetComponent<EnemyAStar>().currentGridPosition.x == cellX && e.GetComponent<EnemyAStar>().currentGridPosition.y == cellY)
                             {
-                                ee = e;
+                                target = e;
                             }
                         }
-                        if (ee != null)
+                        if (target != null)
                         {
-                            if (ee.GetComponent<EnemyAStar>().enemyType != 131 && ee.GetComponent<EnemyAStar>().enemyType != 14)
+                            if (target.GetComponent<EnemyAStar>().enemyType != 131 && target.GetComponent<EnemyAStar>().enemyType != 14)
                             {
-                                ee.GetComponent<EnemyAStar>().freezing = true;
+                                target.GetComponent<EnemyAStar>().freezing = true;
                             }
                         }
                     }
@@ -592,19 +592,19 @@ public class PlayerController : MonoBehaviour
                         }
 
                         doingState = true;
-                        Vector3 tempp = transform.position;
+                        Vector3 exitPosition = transform.position;
 
                         transform.position = new Vector3((aiCurrentX * Game.GetComponent<MyGameManager>().m_TiLe + Game.GetComponent<MyGameManager>().spacex * Game.GetComponent<MyGameManager>().m_TiLe), (aiCurrentY * Game.GetComponent<MyGameManager>().m_TiLe + Game.GetComponent<MyGameManager>().space * Game.GetComponent<MyGameManager>().m_TiLe), 0);
                         CurrentX = aiCurrentX;
                         CurrentY = aiCurrentY;
-                        denpin.transform.position = tempp;
+                        denpin.transform.position = exitPosition;
 
 
                         if (Game.GetComponent<MyGameManager>().winType == 5)
                         {
                             HideDenpin();
                             denpinMap32.SetActive(true);
-                            denpinMap32.transform.position = tempp;
+                            denpinMap32.transform.position = exitPosition;
                         }
                         int curmap = PlayerPrefs.GetInt("KEY_CUR_MAP", 1);
                         // On map 49 the player stays hidden here, and state 4 shows the end-game
@@ -872,7 +872,7 @@ public class PlayerController : MonoBehaviour
         {
             isTouchingButton = false;
         }
-        bool supportowari = false;
+        bool supportStillMoving = false;
         // The manager is told once per turn, after every support has finished and no throw or
         // buddy wait remains. The flag is cleared so the report is not sent again.
         if (isPlayerMoveComplete)
@@ -882,10 +882,10 @@ public class PlayerController : MonoBehaviour
             {
                 if (!s.GetComponent<SupportController>().SupportMoveComplete)
                 {
-                    supportowari = true;
+                    supportStillMoving = true;
                 }
             }
-            if (!supportowari)
+            if (!supportStillMoving)
             {
                 if (!isNeedWaitThrow)
                 {
@@ -1776,7 +1776,7 @@ public class PlayerController : MonoBehaviour
             // Enemy types 14 and 16 are resolved only after the lunge finishes. Every other
             // attacked tile is resolved before the player moves, so CheckThisPos still sees
             // transform.position at the tile the player came from.
-            bool checkcheck = false;
+            bool resolveAfterLunge = false;
 
             if (isEnemy)
             {
@@ -1795,12 +1795,12 @@ public class PlayerController : MonoBehaviour
                 {
                     if (gRemove.GetComponent<EnemyAStar>().enemyType == 14 || gRemove.GetComponent<EnemyAStar>().enemyType == 16)
                     {
-                        checkcheck = true;
+                        resolveAfterLunge = true;
                     }
                 }
             }
 
-            if (!checkcheck)
+            if (!resolveAfterLunge)
             {
                 CheckThisPos((int)listMove[numMoving].x, (int)listMove[numMoving].y);
             }
@@ -1819,7 +1819,7 @@ public class PlayerController : MonoBehaviour
                 yield return null;
             }
 
-            if (checkcheck)
+            if (resolveAfterLunge)
             {
                 CheckThisPos((int)listMove[numMoving].x, (int)listMove[numMoving].y);
             }
@@ -1950,7 +1950,7 @@ public class PlayerController : MonoBehaviour
 
             if (needWaitE16)
             {
-                float ttemp = 0;
+                float elapsed = 0;
                 SoundManager.GetComponent<SoundManager>().PlaySFXGaiBoss();
                 Game.GetComponent<MyGameManager>().SawAction();
                 needWaitE16 = false;
@@ -1964,9 +1964,9 @@ public class PlayerController : MonoBehaviour
                 }
                 // Holds the turn for 8 units at moveSpeed / gridSize per second, which is 2 s for
                 // gridSize 1 and moveSpeed 4.
-                while (ttemp < 8)
+                while (elapsed < 8)
                 {
-                    ttemp += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize);
+                    elapsed += Time.deltaTime * (1f * moveSpeed / Game.GetComponent<MyGameManager>().gridSize);
                     yield return null;
                 }
                 if (e16 != null)
@@ -2056,10 +2056,10 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public IEnumerator dead()
     {
-        float tt = 0;
-        while (tt < 0.75f)
+        float elapsed = 0;
+        while (elapsed < 0.75f)
         {
-            tt += Time.deltaTime * (2f / Game.GetComponent<MyGameManager>().gridSize);
+            elapsed += Time.deltaTime * (2f / Game.GetComponent<MyGameManager>().gridSize);
             yield return null;
         }
         isNeedPlayLoseAI = true;
@@ -2196,40 +2196,40 @@ public class PlayerController : MonoBehaviour
 
         if (Game.GetComponent<MyGameManager>().grid[x, y].IsEnemy)
         {
-            GameObject ee = null;
+            GameObject target = null;
             foreach (GameObject e in Game.GetComponent<MyGameManager>().listEnemy)
             {
                 if (e.GetComponent<EnemyAStar>().currentGridPosition.x == x && e.GetComponent<EnemyAStar>().currentGridPosition.y == y)
                 {
-                    ee = e;
+                    target = e;
                 }
             }
-            if (ee != null)
+            if (target != null)
             {
                 // Type 131 is ignored. Type 22 on the player's tile kills the player and then
                 // still gets the ordinary kill below.
-                if (ee.GetComponent<EnemyAStar>().enemyType != 131)
+                if (target.GetComponent<EnemyAStar>().enemyType != 131)
                 {
-                    if (ee.GetComponent<EnemyAStar>().enemyType == 22)
+                    if (target.GetComponent<EnemyAStar>().enemyType == 22)
                     {
-                        if (ee.GetComponent<EnemyAStar>().currentGridPosition.x == CurrentX && ee.GetComponent<EnemyAStar>().currentGridPosition.y == CurrentY)
+                        if (target.GetComponent<EnemyAStar>().currentGridPosition.x == CurrentX && target.GetComponent<EnemyAStar>().currentGridPosition.y == CurrentY)
                         {
                             PlayerBoom();
                         }
                     }
-                    if (ee.GetComponent<EnemyAStar>().enemyType == 14)
+                    if (target.GetComponent<EnemyAStar>().enemyType == 14)
                     {
                         // A type 14 enemy gets the boss-kill sequence only once listCotBoss is
                         // empty; before that, Enemy14Dead is called.
                         if(Game.GetComponent<MyGameManager>().listCotBoss.Count == 0)
                         {
                             Game.GetComponent<MyGameManager>().removeWallEnemy(x, y);
-                            ee.GetComponent<EnemyAStar>().stopenemy14 = true;
+                            target.GetComponent<EnemyAStar>().stopenemy14 = true;
                             isNeedWaitBuddy = true;
-                            m_KillBoss14.transform.position = ee.transform.position;
+                            m_KillBoss14.transform.position = target.transform.position;
                             m_KillBoss14.SetActive(true);
                             m_KillBoss14.GetComponent<Animator>().SetTrigger("killBoss");
-                            m_KillBoss14.GetComponent<KillBoss14>().Action(ee);
+                            m_KillBoss14.GetComponent<KillBoss14>().Action(target);
                             guiController.GetComponent<GUIController>().textInGame.SetActive(true);
                             guiController.GetComponent<GUIController>().textInGameContent.GetComponent<LocalizeText>().m_TextID = "ID_EFFECT_DEFEAT_BOSS";
                             guiController.GetComponent<GUIController>().textInGameContent.GetComponent<LocalizeText>().ChangeText();
@@ -2237,17 +2237,17 @@ public class PlayerController : MonoBehaviour
                         }
                         else
                         {
-                            ee.GetComponent<EnemyAStar>().Enemy14Dead();
+                            target.GetComponent<EnemyAStar>().Enemy14Dead();
                         }
                     }
-                    else if (ee.GetComponent<EnemyAStar>().enemyType == 16)
+                    else if (target.GetComponent<EnemyAStar>().enemyType == 16)
                     {
-                        ee.GetComponent<EnemyAStar>().isEnemy16Dead = true;
+                        target.GetComponent<EnemyAStar>().isEnemy16Dead = true;
                         isNeedWaitBuddy = true;
-                        m_KillBoss16.transform.position = ee.transform.position;
+                        m_KillBoss16.transform.position = target.transform.position;
                         m_KillBoss16.SetActive(true);
                         m_KillBoss16.GetComponent<Animator>().SetTrigger("killBoss");
-                        m_KillBoss16.GetComponent<KillBoss16>().Action(ee);
+                        m_KillBoss16.GetComponent<KillBoss16>().Action(target);
                         guiController.GetComponent<GUIController>().textInGame.SetActive(true);
                         guiController.GetComponent<GUIController>().textInGameContent.GetComponent<LocalizeText>().m_TextID = "ID_EFFECT_DEFEAT_BOSS";
                         guiController.GetComponent<GUIController>().textInGameContent.GetComponent<LocalizeText>().ChangeText();
@@ -2258,13 +2258,13 @@ public class PlayerController : MonoBehaviour
                         Game.GetComponent<MyGameManager>().removeWallEnemy(x, y);
                         // For ordinary enemies this runs before the lunge, so the player's y is
                         // still that of the previous tile. Coming from above plays EnemyDead2.
-                        if (transform.position.y > ee.transform.position.y)
+                        if (transform.position.y > target.transform.position.y)
                         {
-                            ee.GetComponent<EnemyAStar>().EnemyDead2();
+                            target.GetComponent<EnemyAStar>().EnemyDead2();
                         }
                         else
                         {
-                            ee.GetComponent<EnemyAStar>().EnemyDead();
+                            target.GetComponent<EnemyAStar>().EnemyDead();
                         }
                     }
                 }
@@ -2459,7 +2459,7 @@ public class PlayerController : MonoBehaviour
         {
             SoundManager.GetComponent<SoundManager>().PlaySFXCrane();
             Debug.Log("Đớp Cannon");
-            List<GameObject> listTempTemp = new List<GameObject>();
+            List<GameObject> listInRange = new List<GameObject>();
             List<Dictionary<string, int>> ED3 = new List<Dictionary<string, int>>();
 
             bool needFixThisTurn = false;
@@ -2483,7 +2483,7 @@ public class PlayerController : MonoBehaviour
                         {
                             needFixThisTurn = true;
                         }
-                        listTempTemp.Add(enemy);
+                        listInRange.Add(enemy);
                     }
                 }
             }
@@ -2493,31 +2493,31 @@ public class PlayerController : MonoBehaviour
             if (needFixThisTurn)
             {
                 List<GameObject> removeThis = new List<GameObject>();
-                foreach (GameObject ennn in listTempTemp)
+                foreach (GameObject candidate in listInRange)
                 {
-                    if (ennn.GetComponent<EnemyAStar>().currentGridPosition.y - y == 0)
+                    if (candidate.GetComponent<EnemyAStar>().currentGridPosition.y - y == 0)
                     {
 
                     }
-                    else if (ennn.GetComponent<EnemyAStar>().currentGridPosition.x - x == 0)
+                    else if (candidate.GetComponent<EnemyAStar>().currentGridPosition.x - x == 0)
                     {
 
                     }
                     else
                     {
-                        removeThis.Add(ennn);
+                        removeThis.Add(candidate);
                     }
                 }
-                foreach (GameObject ennn in removeThis)
+                foreach (GameObject candidate in removeThis)
                 {
-                    listTempTemp.Remove(ennn);
+                    listInRange.Remove(candidate);
                 }
                 removeThis.Clear();
             }
 
-            for (int i = 0; i < listTempTemp.Count; i++)
+            for (int i = 0; i < listInRange.Count; i++)
             {
-                GameObject en = listTempTemp[i];
+                GameObject en = listInRange[i];
                 Vector3 a = new Vector3(en.GetComponent<EnemyAStar>().currentGridPosition.x, en.GetComponent<EnemyAStar>().currentGridPosition.y, 0);
                 Vector3 b = new Vector3(x, y, 0);
                 int tempDistance = (int)Vector3.Distance(b, a);
@@ -2541,12 +2541,12 @@ public class PlayerController : MonoBehaviour
                         Dictionary<string, int> t2 = ED3[j];
                         string i1 = i.ToString();
                         string i2 = j.ToString();
-                        int iii;
-                        int jjj;
-                        t1.TryGetValue(i1, out iii);
-                        t2.TryGetValue(i2, out jjj);
+                        int distanceI;
+                        int distanceJ;
+                        t1.TryGetValue(i1, out distanceI);
+                        t2.TryGetValue(i2, out distanceJ);
 
-                        if (iii > jjj)
+                        if (distanceI > distanceJ)
                         {
                             temp = ED3[i];
                             ED3[i] = ED3[j];
@@ -2555,11 +2555,11 @@ public class PlayerController : MonoBehaviour
                     }
                 }
 
-                // ED3[0] names the enemy the crane takes, by its index into listTempTemp.
+                // ED3[0] names the enemy the crane takes, by its index into listInRange.
                 foreach (string key in ED3[0].Keys)
                 {
                     int index = System.Convert.ToInt32(key);
-                    GameObject f = listTempTemp[index];
+                    GameObject f = listInRange[index];
 
                     int FX = f.GetComponent<EnemyAStar>().currentGridPosition.x;
                     int FY = f.GetComponent<EnemyAStar>().currentGridPosition.y;
@@ -2572,18 +2572,18 @@ public class PlayerController : MonoBehaviour
                     if (FX <= Game.GetComponent<MyGameManager>().gridWidth / 2)
                     {
                         //cranepre
-                        GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                        GameObject crane = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                         Vector3 rotation = new Vector3(0, -180, 0);
-                        f2.transform.rotation = Quaternion.Euler(rotation);
-                        f2.GetComponent<CraneController>().type = 0;
-                        f2.GetComponent<CraneController>().DoIt(new Vector3(f.transform.position.x - 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), f);
+                        crane.transform.rotation = Quaternion.Euler(rotation);
+                        crane.GetComponent<CraneController>().type = 0;
+                        crane.GetComponent<CraneController>().DoIt(new Vector3(f.transform.position.x - 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), f);
                     }
                     else
                     {
                         //crane
-                        GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
-                        f2.GetComponent<CraneController>().type = 1;
-                        f2.GetComponent<CraneController>().DoIt(new Vector3(f.transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), f);
+                        GameObject crane = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                        crane.GetComponent<CraneController>().type = 1;
+                        crane.GetComponent<CraneController>().DoIt(new Vector3(f.transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, f.transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), f);
                     }
                 }
             }
@@ -2594,17 +2594,17 @@ public class PlayerController : MonoBehaviour
                 isNeedWaitThrow = true;
                 if (CurrentX <= Game.GetComponent<MyGameManager>().gridWidth / 2)
                 {
-                    GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                    GameObject crane = (GameObject)Instantiate(m_CranePrefab, new Vector3(-4 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
                     Vector3 rotation = new Vector3(0, -180, 0);
-                    f2.transform.rotation = Quaternion.Euler(rotation);
-                    f2.GetComponent<CraneController>().type = 0;
-                    f2.GetComponent<CraneController>().DoItWithPlayer(new Vector3(transform.position.x - 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), gameObject);
+                    crane.transform.rotation = Quaternion.Euler(rotation);
+                    crane.GetComponent<CraneController>().type = 0;
+                    crane.GetComponent<CraneController>().DoItWithPlayer(new Vector3(transform.position.x - 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), gameObject);
                 }
                 else
                 {
-                    GameObject f2 = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
-                    f2.GetComponent<CraneController>().type = 1;
-                    f2.GetComponent<CraneController>().DoItWithPlayer(new Vector3(transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), gameObject);
+                    GameObject crane = (GameObject)Instantiate(m_CranePrefab, new Vector3(10 * Game.GetComponent<MyGameManager>().m_TiLe + 3 * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), Quaternion.identity);
+                    crane.GetComponent<CraneController>().type = 1;
+                    crane.GetComponent<CraneController>().DoItWithPlayer(new Vector3(transform.position.x + 1.5f * Game.GetComponent<MyGameManager>().m_TiLe, transform.position.y + 4 * Game.GetComponent<MyGameManager>().m_TiLe, 0), gameObject);
                 }
             }
 

@@ -345,36 +345,36 @@ public class SupportController : MonoBehaviour
 				}
 				if (Game.GetComponent<MyGameManager>().grid[x, y].ISW2Tower) {
 						Debug.Log("Thịt W2 Tower");
-						GameObject TowerW2Controller = null;
+						GameObject tower = null;
 						foreach (GameObject g in Game.GetComponent<MyGameManager>().listW2Tower) {
 								if (g.GetComponent<TowerW2Controller>().CurrentX == x && g.GetComponent<TowerW2Controller>().CurrentY == y) {
-										TowerW2Controller = g;
+										tower = g;
 								}
 						}
-						if (TowerW2Controller != null) {
-								Instantiate(effectPrefab, new Vector3(TowerW2Controller.transform.position.x, TowerW2Controller.transform.position.y + 0.75f, 0f), Quaternion.identity);
-								Game.GetComponent<MyGameManager>().listW2Tower.Remove(TowerW2Controller);
-								Destroy(TowerW2Controller);
+						if (tower != null) {
+								Instantiate(effectPrefab, new Vector3(tower.transform.position.x, tower.transform.position.y + 0.75f, 0f), Quaternion.identity);
+								Game.GetComponent<MyGameManager>().listW2Tower.Remove(tower);
+								Destroy(tower);
 								Game.GetComponent<MyGameManager>().removeWall(x, y);
 								Game.GetComponent<MyGameManager>().grid[x, y].ISW2Tower = false;
 						}
 				}
 				if (Game.GetComponent<MyGameManager>().grid[x, y].IsC1) {
 						Debug.Log("Thịt Cot");
-						GameObject cotController = null;
+						GameObject cot = null;
 						foreach (GameObject g in Game.GetComponent<MyGameManager>().listCot) {
 								if (g.GetComponent<CXController>().CurrentX == x && g.GetComponent<CXController>().CurrentY == y) {
-										cotController = g;
+										cot = g;
 								}
 						}
-						if (cotController != null) {
-								Instantiate(effectPrefab, new Vector3(cotController.transform.position.x, cotController.transform.position.y + 0.75f, 0f), Quaternion.identity);
-								int type = cotController.GetComponent<CXController>().id;
+						if (cot != null) {
+								Instantiate(effectPrefab, new Vector3(cot.transform.position.x, cot.transform.position.y + 0.75f, 0f), Quaternion.identity);
+								int type = cot.GetComponent<CXController>().id;
 				
 								switch (type) {
 								case 1:
-											Game.GetComponent<MyGameManager>().listCot.Remove(cotController);
-											Destroy(cotController);
+											Game.GetComponent<MyGameManager>().listCot.Remove(cot);
+											Destroy(cot);
 											Game.GetComponent<MyGameManager>().removeWall(x, y);
 											Game.GetComponent<MyGameManager>().grid[x, y].IsC1 = false;
 											// The scene must contain an object named "Enemy131",
@@ -395,23 +395,23 @@ public class SupportController : MonoBehaviour
 				}
 				if (Game.GetComponent<MyGameManager>().grid[x, y].IsC0) {
 						Debug.Log("Thịt Cot Boss");
-						GameObject cotbController = null;
+						GameObject cotBoss = null;
 						foreach (GameObject g in Game.GetComponent<MyGameManager>().listCotBoss) {
 								if (g.GetComponent<CXController>().CurrentX == x && g.GetComponent<CXController>().CurrentY == y) {
-										cotbController = g;
+										cotBoss = g;
 								}
 						}
-						if (cotbController != null) {
+						if (cotBoss != null) {
 								Instantiate(effectPrefab,
-				new Vector3(cotbController.transform.position.x, cotbController.transform.position.y + 0.75f, 0f),
+				new Vector3(cotBoss.transform.position.x, cotBoss.transform.position.y + 0.75f, 0f),
 				Quaternion.identity);
-								int type = cotbController.GetComponent<CXController>().id;
+								int type = cotBoss.GetComponent<CXController>().id;
 				
 								// Only id 0 is removed; id 1 takes no action.
 								switch (type) {
 								case 0:
-											Game.GetComponent<MyGameManager>().listCotBoss.Remove(cotbController);
-											Destroy(cotbController);
+											Game.GetComponent<MyGameManager>().listCotBoss.Remove(cotBoss);
+											Destroy(cotBoss);
 											Game.GetComponent<MyGameManager>().removeWall(x, y);
 											Game.GetComponent<MyGameManager>().grid[x, y].IsC0 = false;
 										break;
