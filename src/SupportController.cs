@@ -185,8 +185,7 @@ public class SupportController : MonoBehaviour
 						while (t < 1f) {
 								t += Time.deltaTime * (moveSpeed / Game.GetComponent<MyGameManager>().gridSize) * factor;
 								transform.position = OnMap(Vector2.Lerp(new Vector3(OldCurrentX, OldCurrentY), new Vector3(listMove[numMoving].x, listMove[numMoving].y), t));
-								yield
-						return null;
+								yield return null;
 						}
 				}
 				// Claims the new cell only after CheckThisPos has removed the occupant's wall,
@@ -292,8 +291,7 @@ public class SupportController : MonoBehaviour
 								}
 						}
 				}
-				yield
-				return 0;
+				yield return 0;
 		}
 		
 		/// <summary>
